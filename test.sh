@@ -1,0 +1,27 @@
+#!/usr/bin/env bash
+# Builds the program and the tests, makes the sample region in data/, and runs both test
+# assemblies under Mono with bin/ as working directory. Exits non-zero when a test fails.
+set -euo pipefail
+cd "$(dirname "$0")"
+
+dotnet build src/Tests.csproj -nologo -v q
+dotnet build src/Utils/UtilsTests.csproj -nologo -v q
+if [ -f src/TestData/TestData.csproj ]; then
+    dotnet build src/TestData/TestData.csproj -nologo -v q
+    mkdir -p data
+    (cd bin && MONO_IOMAP=all mono TestData.exe ../data)
+fi
+
+# Tests whose model step is not written yet, left out by name (a regular expression on the
+# test's full name); each line goes when its step is written.
+PENDING=(
+)
+
+where="cat != NeverRun"
+for test in "${PENDING[@]}"; do
+    where="$where && test !~ '$test'"
+done
+
+runner="$(find "${NUGET_PACKAGES:-$HOME/.nuget/packages}/nunit.consolerunner/3.16.3" -name nunit3-console.exe | head -1)"
+cd bin
+MONO_IOMAP=all mono "$runner" Tests.dll UtilsTests.dll --where "$where" --noheader "$@"
