@@ -12,6 +12,7 @@ namespace TestData
         {
             string folder = args.Length > 0 ? args[0] : Path.Combine("..", "data");
             Directory.CreateDirectory(folder);
+            Skims.Write(folder);
             return 0;
         }
     }
