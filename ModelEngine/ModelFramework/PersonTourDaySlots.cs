@@ -82,7 +82,7 @@ namespace ModelFramework
                 throw new ArgumentException(string.Format("Tour {0}-{1} is not within the day", arrival, departure));
             }
             ulong first = 1UL << arrival, last = 1UL << departure;
-            ulong interior = (last - 1) & ~(first - 1) & ~first;
+            ulong interior = (last - 1) & ~((first << 1) - 1);
             if ((interior & (used | arrive | depart)) != 0 || ((first | last) & used) != 0
                 || (arrival < departure && (arrive & first) != 0 && (depart & last) != 0))
             {
