@@ -12,6 +12,7 @@ namespace TestData
         {
             string folder = args.Length > 0 ? args[0] : Path.Combine("..", "data");
             Directory.CreateDirectory(folder);
+            Population.Write(folder);
             return 0;
         }
     }

@@ -15,9 +15,9 @@ namespace SocialExplorer.IO.FastDBF
 
         public DbfColumn(string name, DbfColumnType type, int length, int decimals)
         {
-            if (name.Length > 10)
+            if (name.Length > 11)
             {
-                throw new ArgumentException("A dBASE column name has at most 10 characters: " + name);
+                throw new ArgumentException("A dBASE column name has at most 11 characters: " + name);
             }
             if (length < 1 || length > 254)
             {
