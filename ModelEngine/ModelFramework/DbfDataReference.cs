@@ -1,0 +1,260 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using SocialExplorer.IO.FastDBF;
+
+namespace ModelFramework
+{
+    /// <summary>
+    /// A table in a dBASE file. Besides the common keys, the configuration may give "maxrecords"
+    /// (rows read at most), "sort" (a list of [column name or index, ascending] pairs applied when
+    /// AllData loads) and "columnSpecs" (a list of [name, "Character" or "Number", length,
+    /// decimals] describing the columns written). An input reads its rows lazily when enumerated,
+    /// and all of them at once through AllData; an output starts with an empty List&lt;IList&gt;
+    /// that Write() puts in the file.
+    /// </summary>
+    public class DbfDataReference : DataReference
+    {
+        private static readonly CultureInfo invariant = CultureInfo.InvariantCulture;
+        private List<ColumnDefinition> columnSpecs;
+
+        public DbfDataReference(Dictionary<string, object> parameters) : base(parameters)
+        {
+            object max = GetParameter("maxrecords");
+            MaxRecords = max == null ? int.MaxValue : Convert.ToInt32(max);
+            object specs = GetParameter("columnSpecs");
+            if (specs != null)
+            {
+                columnSpecs = ((IEnumerable)specs).Cast<IEnumerable>().Select(s => s.Cast<object>().Select(Plain).ToArray())
+                    .Select(s => new ColumnDefinition(s[0].ToString(), (ColumnDefinition.DbfDataType)Enum.Parse(typeof(ColumnDefinition.DbfDataType), s[1].ToString(), true),
+                        Convert.ToInt32(s[2]), Convert.ToInt32(s[3]))).ToList();
+            }
+            if (IsOutput)
+            {
+                allData = new List<IList>();
+            }
+        }
+
+        /// <summary>The most rows read from the file.</summary>
+        public int MaxRecords { get; set; }
+
+        /// <summary>The columns as the file holds them, or as the configuration customises them.</summary>
+        public List<ColumnDefinition> ColumnSpecs
+        {
+            get
+            {
+                if (columnSpecs != null)
+                {
+                    return columnSpecs;
+                }
+                if (IsOutput)
+                {
+                    return Enumerable.Range(0, DataNames.Length).Select(InferSpec).ToList();
+                }
+                DbfColumn[] columns = FileColumns();
+                return DataNames.Select(n => columns.First(c => Same(c.Name, n)))
+                    .Select(c => new ColumnDefinition(c.Name, c.ColumnType == DbfColumn.DbfColumnType.Number ? ColumnDefinition.DbfDataType.Number : ColumnDefinition.DbfDataType.Character, c.Length, c.DecimalCount)).ToList();
+            }
+            set { columnSpecs = value; }
+        }
+
+        /// <summary>The configured columns, or all the file's when none are configured.</summary>
+        public override string[] DataNames
+        {
+            get
+            {
+                if (dataNames == null && !IsOutput && FileName != null)
+                {
+                    dataNames = FileColumns().Select(c => c.Name).ToArray();
+                }
+                return dataNames;
+            }
+            set { dataNames = value; }
+        }
+
+        /// <summary>All rows (up to MaxRecords), read and sorted as configured on first use.</summary>
+        public override IList AllData
+        {
+            get
+            {
+                if (allData == null && !IsOutput)
+                {
+                    var rows = new List<IList>();
+                    for (IEnumerator<IList> e = ReadRows(); e.MoveNext();)
+                    {
+                        rows.Add(e.Current);
+                    }
+                    allData = rows;
+                    object sort = GetParameter("sort");
+                    if (sort != null)
+                    {
+                        Sort(((IEnumerable)sort).Cast<IEnumerable>().Select(p => p.Cast<object>().Select(Plain).ToArray())
+                            .Select(p => new KeyValuePair<int, bool>(p[0] is string ? GetDataOffset((string)p[0]) : Convert.ToInt32(p[0]), ToBool(p[1]))).ToList());
+                    }
+                }
+                return allData;
+            }
+            set { allData = value; }
+        }
+
+        /// <summary>The loaded rows, or else the file's rows read one by one as the caller moves on.</summary>
+        public override IEnumerator<IList> GetEnumerator()
+        {
+            return allData != null || IsOutput ? base.GetEnumerator() : ReadRows();
+        }
+
+        /// <summary>Sorts AllData stably by (column, ascending) pairs, the first pair first.</summary>
+        public void Sort(List<KeyValuePair<int, bool>> sortColumns)
+        {
+            IEnumerable<IList> rows = AllData.Cast<IList>();
+            IOrderedEnumerable<IList> sorted = null;
+            foreach (KeyValuePair<int, bool> pair in sortColumns)
+            {
+                int column = pair.Key;
+                Func<IList, object> key = row => row[column];
+                sorted = sorted == null
+                    ? (pair.Value ? rows.OrderBy(key) : rows.OrderByDescending(key))
+                    : (pair.Value ? sorted.ThenBy(key) : sorted.ThenByDescending(key));
+            }
+            if (sorted != null)
+            {
+                allData = sorted.ToList();
+            }
+        }
+
+        /// <summary>Writes DataNames and AllData to the file, columns as ColumnSpecs give them.</summary>
+        public void Write()
+        {
+            var file = new DbfFile();
+            file.Open(FileName, FileMode.Create);
+            var specs = Enumerable.Range(0, DataNames.Length)
+                .Select(i => (columnSpecs == null ? null : columnSpecs.Find(s => Same(s.Name, DataNames[i]))) ?? InferSpec(i)).ToList();
+            for (int i = 0; i < specs.Count; i++)
+            {
+                file.Header.AddColumn(new DbfColumn(DataNames[i], specs[i].DataType == ColumnDefinition.DbfDataType.Number ? DbfColumn.DbfColumnType.Number : DbfColumn.DbfColumnType.Character, specs[i].Length, specs[i].NDecimals));
+            }
+            var record = new DbfRecord(file.Header);
+            foreach (IList row in AllData)
+            {
+                for (int i = 0; i < specs.Count; i++)
+                {
+                    record[i] = row[i] == null ? "" : specs[i].DataType == ColumnDefinition.DbfDataType.Number
+                        ? Convert.ToDouble(row[i], invariant).ToString("F" + specs[i].NDecimals, invariant)
+                        : Convert.ToString(row[i], invariant);
+                }
+                file.Write(record, true);
+            }
+            file.Close();
+        }
+
+        /// <summary>A column as written: text for strings, else a number whole or with six decimals.</summary>
+        private ColumnDefinition InferSpec(int column)
+        {
+            var values = AllData.Cast<IList>().Select(r => r[column]).Where(v => v != null).ToList();
+            if (values.Any(v => v is string))
+            {
+                return new ColumnDefinition(DataNames[column], ColumnDefinition.DbfDataType.Character, values.Select(v => v.ToString().Length).Concat(new[] { 1 }).Max(), 0);
+            }
+            bool whole = values.All(v => Convert.ToDouble(v, invariant) % 1 == 0);
+            return new ColumnDefinition(DataNames[column], ColumnDefinition.DbfDataType.Number, 18, whole ? 0 : 6);
+        }
+
+        private IEnumerator<IList> ReadRows()
+        {
+            DbfFile file = Open();
+            try
+            {
+                DbfHeader header = file.Header;
+                int[] offsets = DataNames.Select(n => header.FindColumn(n)).ToArray();
+                int missing = Array.IndexOf(offsets, -1);
+                if (missing >= 0)
+                {
+                    throw new ModelFrameworkException(string.Format("{0}: no column {1} in {2}", Name, DataNames[missing], FileName));
+                }
+                var record = new DbfRecord(header);
+                for (long n = 0; n < MaxRecords && file.ReadNext(record); n++)
+                {
+                    var row = new object[offsets.Length];
+                    for (int i = 0; i < row.Length; i++)
+                    {
+                        row[i] = Parse(header[offsets[i]], record[offsets[i]]);
+                    }
+                    yield return row;
+                }
+            }
+            finally
+            {
+                file.Close();
+            }
+        }
+
+        /// <summary>Text as string; a number as int, long when 10 digits or more, double with decimals.</summary>
+        private static object Parse(DbfColumn column, string text)
+        {
+            if (column.ColumnType == DbfColumn.DbfColumnType.Character)
+            {
+                return text;
+            }
+            double value = text.Length == 0 ? 0 : double.Parse(text, NumberStyles.Float, invariant);
+            return column.DecimalCount > 0 ? value : column.Length < 10 ? (object)(int)value : (long)value;
+        }
+
+        private DbfColumn[] FileColumns()
+        {
+            DbfFile file = Open();
+            file.Close();
+            return Enumerable.Range(0, file.Header.ColumnCount).Select(i => file.Header[i]).ToArray();
+        }
+
+        private DbfFile Open()
+        {
+            var file = new DbfFile();
+            try
+            {
+                file.Open(FileName, FileMode.Open);
+            }
+            catch (IOException e)
+            {
+                throw new ModelFrameworkException(string.Format("{0}: can't open {1}", Name, FileName), e);
+            }
+            return file;
+        }
+
+        private static bool Same(string a, string b)
+        {
+            return string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
+        }
+
+        private static object Plain(object value)
+        {
+            return value is JValue ? ((JValue)value).Value : value;
+        }
+
+        /// <summary>A column's name, type, width and decimals.</summary>
+        public class ColumnDefinition
+        {
+            public enum DbfDataType
+            {
+                Character,
+                Number
+            }
+
+            public ColumnDefinition(string name, DbfDataType dataType, int length, int nDecimals)
+            {
+                Name = name;
+                DataType = dataType;
+                Length = length;
+                NDecimals = nDecimals;
+            }
+
+            public string Name { get; private set; }
+            public DbfDataType DataType { get; private set; }
+            public int Length { get; private set; }
+            public int NDecimals { get; private set; }
+        }
+    }
+}
