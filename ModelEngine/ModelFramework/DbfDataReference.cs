@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using Newtonsoft.Json.Linq;
 using SocialExplorer.IO.FastDBF;
 
 namespace ModelFramework
@@ -20,6 +19,8 @@ namespace ModelFramework
     public class DbfDataReference : DataReference
     {
         private static readonly CultureInfo invariant = CultureInfo.InvariantCulture;
+        private static readonly Comparer<object> keyOrder = Comparer<object>.Create((a, b) => a is double && b is double
+            ? ((double)a).CompareTo((double)b) : string.CompareOrdinal(a.ToString(), b.ToString()));
         private List<ColumnDefinition> columnSpecs;
 
         public DbfDataReference(Dictionary<string, object> parameters) : base(parameters)
@@ -107,7 +108,10 @@ namespace ModelFramework
             return allData != null || IsOutput ? base.GetEnumerator() : ReadRows();
         }
 
-        /// <summary>Sorts AllData stably by (column, ascending) pairs, the first pair first.</summary>
+        /// <summary>
+        /// Sorts AllData stably by (column, ascending) pairs, the first pair first; values that read
+        /// as numbers, text columns' too, compare as numbers.
+        /// </summary>
         public void Sort(List<KeyValuePair<int, bool>> sortColumns)
         {
             IEnumerable<IList> rows = AllData.Cast<IList>();
@@ -115,15 +119,22 @@ namespace ModelFramework
             foreach (KeyValuePair<int, bool> pair in sortColumns)
             {
                 int column = pair.Key;
-                Func<IList, object> key = row => row[column];
+                Func<IList, object> key = row => SortKey(row[column]);
                 sorted = sorted == null
-                    ? (pair.Value ? rows.OrderBy(key) : rows.OrderByDescending(key))
-                    : (pair.Value ? sorted.ThenBy(key) : sorted.ThenByDescending(key));
+                    ? (pair.Value ? rows.OrderBy(key, keyOrder) : rows.OrderByDescending(key, keyOrder))
+                    : (pair.Value ? sorted.ThenBy(key, keyOrder) : sorted.ThenByDescending(key, keyOrder));
             }
             if (sorted != null)
             {
                 allData = sorted.ToList();
             }
+        }
+
+        private static object SortKey(object value)
+        {
+            string text = Convert.ToString(value, invariant);
+            double number;
+            return double.TryParse(text, NumberStyles.Float, invariant, out number) ? (object)number : text;
         }
 
         /// <summary>Writes DataNames and AllData to the file, columns as ColumnSpecs give them.</summary>
@@ -227,11 +238,6 @@ namespace ModelFramework
         private static bool Same(string a, string b)
         {
             return string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
-        }
-
-        private static object Plain(object value)
-        {
-            return value is JValue ? ((JValue)value).Value : value;
         }
 
         /// <summary>A column's name, type, width and decimals.</summary>
