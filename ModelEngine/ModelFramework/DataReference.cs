@@ -100,13 +100,7 @@ namespace ModelFramework
         /// <summary>A bool, or the text "true"/"false" in any case; null is false.</summary>
         protected static bool ToBool(object value)
         {
-            return value != null && Convert.ToBoolean(Plain(value));
-        }
-
-        /// <summary>A JSON value's content; anything else as it is.</summary>
-        protected static object Plain(object value)
-        {
-            return value is JValue ? ((JValue)value).Value : value;
+            return value != null && Convert.ToBoolean(value is JValue ? ((JValue)value).Value : value);
         }
 
         /// <summary>A JArray or other list of names as strings.</summary>

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using Newtonsoft.Json.Linq;
 using SocialExplorer.IO.FastDBF;
 
 namespace ModelFramework
@@ -19,8 +20,6 @@ namespace ModelFramework
     public class DbfDataReference : DataReference
     {
         private static readonly CultureInfo invariant = CultureInfo.InvariantCulture;
-        private static readonly Comparer<object> keyOrder = Comparer<object>.Create((a, b) => a is double && b is double
-            ? ((double)a).CompareTo((double)b) : string.CompareOrdinal(a.ToString(), b.ToString()));
         private List<ColumnDefinition> columnSpecs;
 
         public DbfDataReference(Dictionary<string, object> parameters) : base(parameters)
@@ -109,8 +108,8 @@ namespace ModelFramework
         }
 
         /// <summary>
-        /// Sorts AllData stably by (column, ascending) pairs, the first pair first; values that read
-        /// as numbers, text columns' too, compare as numbers.
+        /// Sorts AllData stably by (column, ascending) pairs, the first pair first; text that reads
+        /// as a number sorts as that number.
         /// </summary>
         public void Sort(List<KeyValuePair<int, bool>> sortColumns)
         {
@@ -119,22 +118,15 @@ namespace ModelFramework
             foreach (KeyValuePair<int, bool> pair in sortColumns)
             {
                 int column = pair.Key;
-                Func<IList, object> key = row => SortKey(row[column]);
+                Func<IList, object> key = row => Sortable(row[column]);
                 sorted = sorted == null
-                    ? (pair.Value ? rows.OrderBy(key, keyOrder) : rows.OrderByDescending(key, keyOrder))
-                    : (pair.Value ? sorted.ThenBy(key, keyOrder) : sorted.ThenByDescending(key, keyOrder));
+                    ? (pair.Value ? rows.OrderBy(key) : rows.OrderByDescending(key))
+                    : (pair.Value ? sorted.ThenBy(key) : sorted.ThenByDescending(key));
             }
             if (sorted != null)
             {
                 allData = sorted.ToList();
             }
-        }
-
-        private static object SortKey(object value)
-        {
-            string text = Convert.ToString(value, invariant);
-            double number;
-            return double.TryParse(text, NumberStyles.Float, invariant, out number) ? (object)number : text;
         }
 
         /// <summary>Writes DataNames and AllData to the file, columns as ColumnSpecs give them.</summary>
@@ -235,9 +227,20 @@ namespace ModelFramework
             return file;
         }
 
+        private static object Sortable(object value)
+        {
+            double number;
+            return value is string && double.TryParse((string)value, NumberStyles.Float, invariant, out number) ? number : value;
+        }
+
         private static bool Same(string a, string b)
         {
             return string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
+        }
+
+        private static object Plain(object value)
+        {
+            return value is JValue ? ((JValue)value).Value : value;
         }
 
         /// <summary>A column's name, type, width and decimals.</summary>
