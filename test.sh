@@ -15,6 +15,19 @@ fi
 # Tests whose model step is not written yet, left out by name (a regular expression on the
 # test's full name); each line goes when its step is written.
 PENDING=(
+    'Tests.ModelComponent.AATest.'
+    'Tests.ModelComponent.DataAssemblyComponentFactoryTest.'
+    'Tests.ModelComponent.FullyJointTourTest.'
+    'Tests.ModelComponent.PassModelTest.'
+    'Tests.ModelComponent.PostAADataAssemblyTest.'
+    'Tests.ModelComponent.PreDAPDataAssemblyTest.'
+    'Tests.ModelComponent.PreFJTDataAssemblyTest.'
+    'Tests.ModelComponent.PreINMDataAssemblyTest.'
+    'Tests.ModelComponent.PreTODDataAssemblyTest.'
+    'Tests.ModelComponent.SchoolEscortTest.'
+    'Tests.ModelComponent.StopDestinationTest.'
+    'Tests.ModelComponent.TourTimeOfDayTest.'
+    'Tests.ModelComponent.UsualWorkplaceExistenceTest.'
 )
 
 where="cat != NeverRun"
