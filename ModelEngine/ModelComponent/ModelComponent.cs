@@ -80,7 +80,9 @@ namespace ModelComponent
 
         /// <summary>
         /// Builds a data reference of the kind its "type" names: dbffile, memory, constant,
-        /// constantsgrid (int values, or double when one is not whole) or computed.
+        /// constantsgrid (int values, or double when one is not whole), computed, or matrixreader (the
+        /// cores in "columns" of a skim matrix file, for the hours from "startTime" to "endTime" when
+        /// both are given).
         /// </summary>
         protected virtual IDataReference CreateDataReference(Dictionary<string, object> parameters)
         {
@@ -97,6 +99,11 @@ namespace ModelComponent
                     return AllIntegers(parameters["rows"]) ? (IDataReference)new ConstantsGridDataReference<int>(parameters) : new ConstantsGridDataReference<double>(parameters);
                 case "computed":
                     return new ComputedDataReference(parameters, Python);
+                case "matrixreader":
+                    object start, end;
+                    bool timed = parameters.TryGetValue("startTime", out start) & parameters.TryGetValue("endTime", out end);
+                    return new MatrixReaderDataReference((string)parameters["name"], parameters["columns"].To<List<string>>(),
+                        new Matrix((string)parameters["filename"]), timed ? start.To<double>() : 0, timed ? end.To<double>() : 0, timed);
                 default:
                     throw new ModelFrameworkException("Unknown data reference type " + type);
             }
