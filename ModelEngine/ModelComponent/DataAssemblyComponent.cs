@@ -9,11 +9,11 @@ namespace ModelComponent
 {
     /// <summary>
     /// Joins its input references row by row, computes its computed references over each joined row
-    /// and writes its output references. The first input reference in the configuration drives: each
-    /// of its rows is joined with the row of every other input whose key column (the reference's own
-    /// "key" entry, else Key) holds the row's Key value (a whole number), and with the first row of an input that has
-    /// no such column (a constant); a row that finds no match in a keyed input is dropped. Each
-    /// output column is taken by name from the computed references, then from the inputs in order.
+    /// and writes its output references. The first input in the configuration drives: each of its
+    /// rows is joined with the row of every other input whose key column (the reference's own "key"
+    /// entry, else Key) holds the row's Key value (a whole number), and with the first row of an
+    /// input that has no such column (a constant); a row that finds no match in a keyed input is
+    /// dropped. Each output column is taken by name from the computed references, then the inputs.
     /// </summary>
     public class DataAssemblyComponent : ModelComponent
     {
