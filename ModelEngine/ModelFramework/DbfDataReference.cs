@@ -107,7 +107,10 @@ namespace ModelFramework
             return allData != null || IsOutput ? base.GetEnumerator() : ReadRows();
         }
 
-        /// <summary>Sorts AllData stably by (column, ascending) pairs, the first pair first.</summary>
+        /// <summary>
+        /// Sorts AllData stably by (column, ascending) pairs, the first pair first; text that reads
+        /// as a number sorts as that number.
+        /// </summary>
         public void Sort(List<KeyValuePair<int, bool>> sortColumns)
         {
             IEnumerable<IList> rows = AllData.Cast<IList>();
@@ -115,7 +118,7 @@ namespace ModelFramework
             foreach (KeyValuePair<int, bool> pair in sortColumns)
             {
                 int column = pair.Key;
-                Func<IList, object> key = row => row[column];
+                Func<IList, object> key = row => Sortable(row[column]);
                 sorted = sorted == null
                     ? (pair.Value ? rows.OrderBy(key) : rows.OrderByDescending(key))
                     : (pair.Value ? sorted.ThenBy(key) : sorted.ThenByDescending(key));
@@ -222,6 +225,12 @@ namespace ModelFramework
                 throw new ModelFrameworkException(string.Format("{0}: can't open {1}", Name, FileName), e);
             }
             return file;
+        }
+
+        private static object Sortable(object value)
+        {
+            double number;
+            return value is string && double.TryParse((string)value, NumberStyles.Float, invariant, out number) ? number : value;
         }
 
         private static bool Same(string a, string b)
