@@ -40,15 +40,11 @@ namespace ModelComponent
         /// </summary>
         public virtual void Configure(Dictionary<string, object> parameters)
         {
-            foreach (var parameter in parameters)
+            const BindingFlags flags = BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase;
+            foreach (var parameter in parameters.Where(p => p.Key != "type" && p.Key != DataReferencesKey))
             {
-                const BindingFlags flags = BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase;
                 PropertyInfo property = GetType().GetProperty(parameter.Key, flags);
                 FieldInfo field = GetType().GetField(parameter.Key, flags);
-                if (parameter.Key == "type" || parameter.Key == DataReferencesKey)
-                {
-                    continue;
-                }
                 if (property != null && property.CanWrite)
                 {
                     property.SetValue(this, parameter.Value.To(property.PropertyType));
