@@ -16,4 +16,13 @@ namespace ModelComponent
         /// </summary>
         IRunnableComponent CreateRunnableComponent(string file, string basePath);
     }
+
+    /// <summary>
+    /// A component whose choices use the logsums of another component, such as a destination
+    /// choice that reads a tour mode choice logsum; the program hands that component over.
+    /// </summary>
+    public interface ILogsumUser
+    {
+        IRunnableComponent LogsumComponent { get; set; }
+    }
 }

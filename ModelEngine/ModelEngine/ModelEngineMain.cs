@@ -26,14 +26,13 @@ namespace ModelEngine
             IRunnableComponent component = Create(factory, args[0]);
             if (args.Length == 2)
             {
-                // A logsum user (ILogsumUser) takes the logsum component through this property.
-                var logsum = component.GetType().GetProperty("TourModeChoiceLogsum");
-                if (logsum == null)
+                var logsumUser = component as ILogsumUser;
+                if (logsumUser == null)
                 {
                     Console.Error.WriteLine("{0} takes no logsum component", component.GetType().Name);
                     return 1;
                 }
-                logsum.SetValue(component, Create(factory, args[1]));
+                logsumUser.LogsumComponent = Create(factory, args[1]);
             }
             int result = component.Run();
             Console.WriteLine("{0} returned {1}", component.GetType().Name, result);
