@@ -1,8 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
-using Newtonsoft.Json.Linq;
+using Extensions;
 
 namespace ModelFramework
 {
@@ -27,21 +26,14 @@ namespace ModelFramework
         {
             Parameters = new Dictionary<string, object>(parameters, StringComparer.OrdinalIgnoreCase);
             Name = GetString("name");
-            Type = GetString("type");
             FileName = GetString("filename");
-            IsOutput = ToBool(GetParameter("isOutput"));
-            object columns = GetParameter("columns");
-            if (columns != null)
-            {
-                dataNames = ToStrings(columns);
-            }
+            IsOutput = GetParameter("isOutput")?.To<bool>() ?? false;
+            dataNames = GetParameter("columns")?.To<string[]>();
         }
 
         /// <summary>The configuration's parameters, keys ignoring case; empty when built by name.</summary>
         public Dictionary<string, object> Parameters { get; private set; }
         public string Name { get; protected set; }
-        /// <summary>The configuration's "type" (dbffile, memory, ...).</summary>
-        public string Type { get; protected set; }
         /// <summary>The configuration's "filename"; a factory may resolve it against a base path.</summary>
         public string FileName { get; set; }
         public bool IsOutput { get; set; }
@@ -95,23 +87,6 @@ namespace ModelFramework
         {
             object value = GetParameter(key);
             return value == null ? null : value.ToString();
-        }
-
-        /// <summary>A bool, or the text "true"/"false" in any case; null is false.</summary>
-        protected static bool ToBool(object value)
-        {
-            return value != null && Convert.ToBoolean(value is JValue ? ((JValue)value).Value : value);
-        }
-
-        /// <summary>A JArray or other list of names as strings.</summary>
-        protected static string[] ToStrings(object value)
-        {
-            var single = value as string;
-            if (single != null)
-            {
-                return new[] { single };
-            }
-            return ((IEnumerable)value).Cast<object>().Select(v => v.ToString()).ToArray();
         }
     }
 }

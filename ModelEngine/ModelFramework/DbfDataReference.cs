@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using Newtonsoft.Json.Linq;
+using Extensions;
 using SocialExplorer.IO.FastDBF;
 
 namespace ModelFramework
@@ -29,8 +29,7 @@ namespace ModelFramework
             object specs = GetParameter("columnSpecs");
             if (specs != null)
             {
-                columnSpecs = ((IEnumerable)specs).Cast<IEnumerable>().Select(s => s.Cast<object>().Select(Plain).ToArray())
-                    .Select(s => new ColumnDefinition(s[0].ToString(), (ColumnDefinition.DbfDataType)Enum.Parse(typeof(ColumnDefinition.DbfDataType), s[1].ToString(), true),
+                columnSpecs = specs.To<List<object[]>>().Select(s => new ColumnDefinition(s[0].ToString(), (ColumnDefinition.DbfDataType)Enum.Parse(typeof(ColumnDefinition.DbfDataType), s[1].ToString(), true),
                         Convert.ToInt32(s[2]), Convert.ToInt32(s[3]))).ToList();
             }
             if (IsOutput)
@@ -92,8 +91,8 @@ namespace ModelFramework
                     object sort = GetParameter("sort");
                     if (sort != null)
                     {
-                        Sort(((IEnumerable)sort).Cast<IEnumerable>().Select(p => p.Cast<object>().Select(Plain).ToArray())
-                            .Select(p => new KeyValuePair<int, bool>(p[0] is string ? GetDataOffset((string)p[0]) : Convert.ToInt32(p[0]), ToBool(p[1]))).ToList());
+                        Sort(sort.To<List<object[]>>().Select(p => new KeyValuePair<int, bool>(
+                            p[0] is string ? GetDataOffset((string)p[0]) : Convert.ToInt32(p[0]), p[1].To<bool>())).ToList());
                     }
                 }
                 return allData;
@@ -236,11 +235,6 @@ namespace ModelFramework
         private static bool Same(string a, string b)
         {
             return string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
-        }
-
-        private static object Plain(object value)
-        {
-            return value is JValue ? ((JValue)value).Value : value;
         }
 
         /// <summary>A column's name, type, width and decimals.</summary>

@@ -110,8 +110,6 @@ namespace ModelFramework
         /// <summary>A row (1-based) of the default core.</summary>
         public double[] this[int row] { get { return GetRow(DefaultCore, row); } }
 
-        public double[] this[string core, int row] { get { return GetRow(Checked(core), row); } }
-
         protected override double[] GetRow(string core, int row)
         {
             return matrix[core, row];

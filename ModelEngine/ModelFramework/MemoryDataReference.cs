@@ -15,7 +15,6 @@ namespace ModelFramework
 
         protected MemoryDataReference(string name, string[] dataNames) : base(name, dataNames)
         {
-            Type = "memory";
         }
 
         /// <exception cref="ArgumentException">A row's width differs from the names' count.</exception>

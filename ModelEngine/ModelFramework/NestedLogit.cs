@@ -66,13 +66,6 @@ namespace ModelFramework
             return index < 0 ? null : choices[index];
         }
 
-        /// <summary>Log of the root's summed weights: the expected maximum utility of the choice.</summary>
-        public double Logsum(NestAlternative[] nests, RecalculationFlag flag, int decisionMaker)
-        {
-            CalculateWeights(nests, flag, decisionMaker);
-            return Math.Log(nests[0].Sum);
-        }
-
         /// <summary>Sets every alternative's and nest's weight from the leaves up; returns the number of alternatives.</summary>
         private static int CalculateWeights(NestAlternative[] nests, RecalculationFlag flag, int decisionMaker)
         {
