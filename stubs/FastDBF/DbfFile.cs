@@ -64,7 +64,6 @@ namespace SocialExplorer.IO.FastDBF
                 }
                 read += n;
             }
-            record.RecordIndex = index;
             nextRecord = index + 1;
             return true;
         }
@@ -92,17 +91,11 @@ namespace SocialExplorer.IO.FastDBF
             }
             stream.Seek(Header.HeaderLength + Header.RecordCount * Header.RecordLength, SeekOrigin.Begin);
             stream.Write(record.Data, 0, record.Data.Length);
-            record.RecordIndex = Header.RecordCount;
             Header.RecordCount++;
             if (clearRecordAfterWrite)
             {
                 record.Clear();
             }
-        }
-
-        public void Write(DbfRecord record)
-        {
-            Write(record, false);
         }
 
         /// <summary>Brings the header's record count up to date, ends the file and closes it.</summary>

@@ -26,9 +26,6 @@ namespace SocialExplorer.IO.FastDBF
         /// </summary>
         public bool AllowDecimalTruncate { get; set; }
 
-        /// <summary>Zero-based position of the record in its file.</summary>
-        public long RecordIndex { get; internal set; }
-
         internal byte[] Data
         {
             get { return data; }
@@ -54,12 +51,6 @@ namespace SocialExplorer.IO.FastDBF
             }
         }
 
-        public string this[string columnName]
-        {
-            get { return this[IndexOf(columnName)]; }
-            set { this[IndexOf(columnName)] = value; }
-        }
-
         /// <summary>Sets every field blank and the record undeleted.</summary>
         public void Clear()
         {
@@ -67,16 +58,6 @@ namespace SocialExplorer.IO.FastDBF
             {
                 data[i] = (byte)' ';
             }
-        }
-
-        private int IndexOf(string columnName)
-        {
-            int index = header.FindColumn(columnName);
-            if (index < 0)
-            {
-                throw new ArgumentException("No column named " + columnName);
-            }
-            return index;
         }
 
         private string Format(DbfColumn column, string value)
