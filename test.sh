@@ -12,14 +12,24 @@ if [ -f src/TestData/TestData.csproj ]; then
     (cd bin && MONO_IOMAP=all mono TestData.exe ../data)
 fi
 
+# The model steps written so far, in run order, through the program's start: each line is a
+# script and, for a component that uses a mode choice logsum, the logsum script. A step whose
+# component does not return 0 stops the test command.
+STEPS=(
+    'VehicleAvailabilityModel.py'
+    'VehicleAvailabilityModelPostProcessor.py'
+)
+for step in "${STEPS[@]}"; do
+    args=()
+    for script in $step; do args+=("../script/$script"); done
+    (cd bin && MONO_IOMAP=all mono ModelEngine.exe "${args[@]}")
+done
+
 # Tests whose model step is not written yet, left out by name (a regular expression on the
 # test's full name); each line goes when its step is written.
 PENDING=(
-    'Tests.ModelComponent.AATest.'
-    'Tests.ModelComponent.DataAssemblyComponentFactoryTest.'
     'Tests.ModelComponent.FullyJointTourTest.'
     'Tests.ModelComponent.PassModelTest.'
-    'Tests.ModelComponent.PostAADataAssemblyTest.'
     'Tests.ModelComponent.PreDAPDataAssemblyTest.'
     'Tests.ModelComponent.PreFJTDataAssemblyTest.'
     'Tests.ModelComponent.PreINMDataAssemblyTest.'

@@ -14,7 +14,7 @@ namespace ModelFramework
     /// Columns computed from Python expressions over other references' columns. "expressions" lists
     /// (column name, expression) pairs; they are computed in that order, so an expression may use a
     /// column computed before it. Values are numbers (comparisons give 1 or 0); the person types
-    /// are named constants. AllData holds one row: the values last computed.
+    /// and tour purposes are named constants. AllData holds one row: the values last computed.
     /// </summary>
     public class ComputedDataReference : DataReference
     {
@@ -30,6 +30,10 @@ namespace ModelFramework
             foreach (PersonType type in Enum.GetValues(typeof(PersonType)))
             {
                 scope.SetVariable(type.ToString(), (double)type);
+            }
+            foreach (TourPurpose purpose in Enum.GetValues(typeof(TourPurpose)))
+            {
+                scope.SetVariable(purpose.ToString(), (double)purpose);
             }
             allData = new[] { new double[dataNames.Length] };
         }

@@ -66,6 +66,16 @@ namespace ModelFramework
             return index < 0 ? null : choices[index];
         }
 
+        /// <summary>
+        /// The logsum of the nest structure for the decision maker: the log of the root's weight;
+        /// negative infinity when no alternative has a positive weight.
+        /// </summary>
+        public double Logsum(NestAlternative[] nests, RecalculationFlag flag, int decisionMaker)
+        {
+            CalculateWeights(nests, flag, decisionMaker);
+            return Math.Log(nests[0].Weight);
+        }
+
         /// <summary>Sets every alternative's and nest's weight from the leaves up; returns the number of alternatives.</summary>
         private static int CalculateWeights(NestAlternative[] nests, RecalculationFlag flag, int decisionMaker)
         {

@@ -48,7 +48,8 @@ namespace TestData
         private const string HouseholdColumns = "HHZON:C4 HHID:C8 HHINC5S:C1 HHINCDUMMY:N1 HFTW:N2 HPTW:N2 HSTUD:N2 HSEN:C2 "
             + "HCHILD1:N2 HCHILD2:N2 HCHILD3:C1 HNWA:C1 HHSIZE:C2 NUMWORKERS:N2 NKIDS:N2 HH1PERSON:N1 ADULT1KIDS:N1";
 
-        public static void Write(string folder)
+        /// <summary>Writes the files; returns the number of households in each zone that has any.</summary>
+        public static Dictionary<int, int> Write(string folder)
         {
             var random = new Random(2010);
             var households = Fixed().ToList();
@@ -110,6 +111,7 @@ namespace TestData
             WriteDbf(Path.Combine(folder, "households_2010.dbf"), HouseholdColumns, households2010.OrderBy(h => h.Id).Select(HouseholdRow));
             WriteDbf(Path.Combine(folder, "DBFReadTestFile.dbf"), "householdId:N8 chosenValue:N1",
                 households.OrderByDescending(h => h.Id).Select(h => new[] { h.Id, Autos(h) }));
+            return households.GroupBy(h => h.Zone).ToDictionary(g => g.Key, g => g.Count());
         }
 
         private static IEnumerable<Household> Fixed()
@@ -200,7 +202,7 @@ namespace TestData
         }
 
         /// <summary>Writes rows of whole numbers under columns given as "NAME:C4" (type C or N, width).</summary>
-        private static void WriteDbf(string path, string columns, IEnumerable<int[]> rows)
+        internal static void WriteDbf(string path, string columns, IEnumerable<int[]> rows)
         {
             var file = new DbfFile();
             file.Open(path, FileMode.Create);

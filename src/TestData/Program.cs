@@ -12,7 +12,7 @@ namespace TestData
         {
             string folder = args.Length > 0 ? args[0] : Path.Combine("..", "data");
             Directory.CreateDirectory(folder);
-            Population.Write(folder);
+            Zones.Write(folder, Population.Write(folder));
             Skims.Write(folder);
             return 0;
         }

@@ -1,0 +1,3 @@
+import vehicleavailability as va
+
+config = va.config({"name": "AUTOS", "alternatives": va.alternatives})

@@ -1,0 +1,6 @@
+# The autos that VehicleAvailabilityModel.py chose, joined into the persons and households.
+import postaa
+from datarefs import dbf
+
+config = postaa.config(dbf("Autos", "../data/HouseholdAutos.dbf", ["HHID", "AUTOS"]), "AUTOS",
+                       "../data/PersonsWithAutos.dbf", "../data/HouseholdsWithAutos.dbf")
