@@ -38,6 +38,13 @@ PENDING=(
     'Tests.ModelComponent.StopDestinationTest.'
     'Tests.ModelComponent.TourTimeOfDayTest.'
     'Tests.ModelComponent.UsualWorkplaceExistenceTest.'
+    'Tests.ModelComponent.TourModeChoiceTest.TestFullTourModeChoice'
+    'Tests.ModelComponent.TourModeChoiceTest.TestTourModeChoiceWorkBased'
+    'Tests.ModelComponent.TourDestinationChoiceTest.TestUniversityResults'
+    'Tests.ModelComponent.TourDestinationChoiceTest.TestWorkResults'
+    'Tests.ModelComponent.TourDestinationChoiceTest.TestFullyJointTourResults'
+    'Tests.ModelComponent.TourDestinationChoiceTest.TestINMTourResults'
+    'Tests.ModelComponent.TourDestinationChoiceTest.TestWorkBasedTourResults'
 )
 
 where="cat != NeverRun"

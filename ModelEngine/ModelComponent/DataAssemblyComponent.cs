@@ -130,8 +130,8 @@ namespace ModelComponent
             return 0;
         }
 
-        /// <summary>Where a column is among the sources: (source, offset).</summary>
-        protected Tuple<int, int> Locate(string name)
+        /// <summary>Where a column is among the sources: (source, offset); null for a missing column that is not required.</summary>
+        protected Tuple<int, int> Locate(string name, bool required)
         {
             for (int s = 0; s < Sources.Count; s++)
             {
@@ -141,7 +141,16 @@ namespace ModelComponent
                     return Tuple.Create(s, offset);
                 }
             }
+            if (!required)
+            {
+                return null;
+            }
             throw new ModelFrameworkException(GetType().Name + ": no input or computed column " + name);
+        }
+
+        protected Tuple<int, int> Locate(string name)
+        {
+            return Locate(name, true);
         }
 
         /// <summary>A column's value in the current joined row, as a number.</summary>

@@ -18,11 +18,11 @@ namespace ModelComponent
     }
 
     /// <summary>
-    /// A component whose choices use the logsums of another component, such as a destination
-    /// choice that reads a tour mode choice logsum; the program hands that component over.
+    /// A component whose choices use the mode choice logsums of a tour mode choice component, such
+    /// as a destination choice; the program hands that component over.
     /// </summary>
     public interface ILogsumUser
     {
-        IRunnableComponent LogsumComponent { get; set; }
+        TourModeChoiceLogit TourModeChoiceLogsum { get; set; }
     }
 }

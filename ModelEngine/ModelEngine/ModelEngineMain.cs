@@ -27,12 +27,13 @@ namespace ModelEngine
             if (args.Length == 2)
             {
                 var logsumUser = component as ILogsumUser;
-                if (logsumUser == null)
+                var logsum = Create(factory, args[1]) as TourModeChoiceLogit;
+                if (logsumUser == null || logsum == null)
                 {
-                    Console.Error.WriteLine("{0} takes no logsum component", component.GetType().Name);
+                    Console.Error.WriteLine("{0} takes no logsum component from {1}", component.GetType().Name, args[1]);
                     return 1;
                 }
-                logsumUser.LogsumComponent = Create(factory, args[1]);
+                logsumUser.TourModeChoiceLogsum = logsum;
             }
             int result = component.Run();
             Console.WriteLine("{0} returned {1}", component.GetType().Name, result);
