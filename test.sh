@@ -18,6 +18,11 @@ fi
 STEPS=(
     'VehicleAvailabilityModel.py'
     'VehicleAvailabilityModelPostProcessor.py'
+    'SchoolLocationConstrChoice.py'
+    'WorkplaceLocationChoiceModelPreProcessor.py'
+    'UsualWorkplaceLocationChoiceModel.py UsualWorkplaceLocationTourModeChoiceLogsumModel.py'
+    'TemporaryPrePassDataAssembly.py'
+    'PassModels.py'
 )
 for step in "${STEPS[@]}"; do
     args=()
@@ -29,7 +34,6 @@ done
 # test's full name); each line goes when its step is written.
 PENDING=(
     'Tests.ModelComponent.FullyJointTourTest.'
-    'Tests.ModelComponent.PassModelTest.'
     'Tests.ModelComponent.PreDAPDataAssemblyTest.'
     'Tests.ModelComponent.PreFJTDataAssemblyTest.'
     'Tests.ModelComponent.PreINMDataAssemblyTest.'
@@ -37,7 +41,6 @@ PENDING=(
     'Tests.ModelComponent.SchoolEscortTest.'
     'Tests.ModelComponent.StopDestinationTest.'
     'Tests.ModelComponent.TourTimeOfDayTest.'
-    'Tests.ModelComponent.UsualWorkplaceExistenceTest.'
     'Tests.ModelComponent.TourModeChoiceTest.TestFullTourModeChoice'
     'Tests.ModelComponent.TourModeChoiceTest.TestTourModeChoiceWorkBased'
     'Tests.ModelComponent.TourDestinationChoiceTest.TestUniversityResults'

@@ -11,8 +11,8 @@ namespace ModelComponent
     /// Joins its input references row by row, computes its computed references over each joined row
     /// and writes its output references. The first input in the configuration drives: each of its
     /// rows is joined with the row of every other input whose key column (the reference's own "key"
-    /// entry, else Key) holds the whole number in the driving row's column of that name (or of the
-    /// reference's "on" entry), and with the first row of an input that
+    /// entry, else Key) holds the whole number in the column of that name (or of the reference's "on"
+    /// entry) of the driving row or, failing that, of the first earlier input that has it, and with the first row of an input that
     /// has no such column (a constant); a row that finds no match in a keyed input is dropped, or
     /// joins zeros when the input is "optional". A driving row whose Where column is 0 is dropped.
     /// Each output column is taken by name from the computed references, the results of a subclass's
@@ -51,7 +51,7 @@ namespace ModelComponent
             var outputs = DataReferences.Values.Where(r => r.IsOutput).ToList();
             Sources = computed.Cast<IDataReference>().Concat(results).Concat(inputs).ToList();
             int first = computed.Count + results.Count;
-            var joins = inputs.Skip(1).Select(r => Joiner(r, inputs[0])).ToList();
+            var joins = inputs.Skip(1).Select(r => Joiner(r, inputs.TakeWhile(i => i != r).Select(i => first + inputs.IndexOf(i)).ToList())).ToList();
             var columns = outputs.Select(o => o.DataNames.Select(Locate).ToArray()).ToList();
             var filters = outputs.Select(o => Parameter(o, "where") == null ? null : Locate((string)Parameter(o, "where"))).ToList();
             var expanded = outputs.Select(o => Convert.ToBoolean(Parameter(o, "expanded") ?? false)).ToList();
@@ -68,7 +68,7 @@ namespace ModelComponent
                 Rows[first] = row;
                 for (int i = 0; i < joins.Count; i++)
                 {
-                    Rows[first + 1 + i] = joins[i](row);
+                    Rows[first + 1 + i] = joins[i]();
                 }
                 if (Rows.Skip(first).Any(r => r == null))
                 {
@@ -166,15 +166,18 @@ namespace ModelComponent
             return dataReference != null && dataReference.Parameters.TryGetValue(key, out value) ? value : null;
         }
 
-        /// <summary>Finds the row of an input that joins a driving row; null when there is none.</summary>
-        private Func<IList, IList> Joiner(IDataReference reference, IDataReference driver)
+        /// <summary>
+        /// Finds the row of an input that joins the current row, whose key is read from the first of
+        /// the earlier inputs (sources) that has the column; null when there is none.
+        /// </summary>
+        private Func<IList> Joiner(IDataReference reference, List<int> sources)
         {
             string key = (string)Parameter(reference, "key") ?? Key ?? "";
             int column = reference.GetDataOffset(key);
             if (column < 0)
             {
                 var first = (IList)reference.AllData[0];
-                return row => first;
+                return () => first;
             }
             var index = new Dictionary<long, IList>();
             foreach (IList row in reference)
@@ -182,11 +185,12 @@ namespace ModelComponent
                 index[Convert.ToInt64(row[column], CultureInfo.InvariantCulture)] = row;
             }
             IList zeros = Convert.ToBoolean(Parameter(reference, "optional") ?? false) ? new object[reference.DataNames.Length].Select(v => (object)0).ToArray() : null;
-            int driverKey = driver.GetDataOffset((string)Parameter(reference, "on") ?? key);
-            return row =>
+            string on = (string)Parameter(reference, "on") ?? key;
+            int source = sources.First(s => Sources[s].GetDataOffset(on) >= 0), offset = Sources[source].GetDataOffset(on);
+            return () =>
             {
                 IList match;
-                return index.TryGetValue(Convert.ToInt64(row[driverKey], CultureInfo.InvariantCulture), out match) ? match : zeros;
+                return Rows[source] == null ? null : index.TryGetValue(Convert.ToInt64(Rows[source][offset], CultureInfo.InvariantCulture), out match) ? match : zeros;
             };
         }
     }

@@ -33,6 +33,26 @@ namespace ModelComponent
             Tours = new MemoryDataReference<double>("Tours", new[] { "TOURPURP", "START", "END", "WORKZONE", "PARTY" });
             HalfTour1 = new MemoryDataReference<int>("HalfTour1", Enumerable.Range(1, HalfTourPurposes).Select(p => "OSTOPS" + p).ToArray());
             HalfTour2 = new MemoryDataReference<int>("HalfTour2", Enumerable.Range(1, HalfTourPurposes).Select(p => "RSTOPS" + p).ToArray());
+            chooser = new MemoryDataReference[] { HouseholdBaseData, HouseholdModeledData, Persons, Tours, HalfTour1, HalfTour2 };
+            ChooserColumns = chooser.SelectMany(c => c.DataNames).ToArray();
+        }
+
+        /// <summary>The columns of the chooser's references, in order.</summary>
+        public string[] ChooserColumns { get; }
+
+        /// <summary>Sets a column of the chooser (its index in ChooserColumns).</summary>
+        public void SetChooser(int column, double value)
+        {
+            foreach (MemoryDataReference reference in chooser)
+            {
+                if (column < reference.DataNames.Length)
+                {
+                    var row = (System.Collections.IList)reference.AllData[0];
+                    row[column] = reference == Tours ? value : (object)(int)value;
+                    return;
+                }
+                column -= reference.DataNames.Length;
+            }
         }
 
         public int NumberOfZones { get; set; }
@@ -48,7 +68,7 @@ namespace ModelComponent
         public MemoryDataReference<int> HalfTour1 { get; }
         public MemoryDataReference<int> HalfTour2 { get; }
 
-        private MemoryDataReference[] chooser;
+        private readonly MemoryDataReference[] chooser;
         private double[] durable, mutable, parkingCost;
         private NestAlternative[] nests;
         private NestedLogit logit;
@@ -56,7 +76,7 @@ namespace ModelComponent
         private int decisionMaker;
         private MatrixDataReference[] highway, transit;
         private readonly MemoryDataReference<object> results = new MemoryDataReference<object>("ModeChoice", new[] { "MODE" });
-        private List<Tuple<int, int, Tuple<int, int>>> fills;
+        private Tuple<int, int>[] fills;
         private Tuple<int, int> destination;
 
         protected override IEnumerable<MemoryDataReference> Results
@@ -84,8 +104,7 @@ namespace ModelComponent
         /// <summary>Loads the parking costs and skims and builds the alternatives.</summary>
         public void Initialize()
         {
-            chooser = new MemoryDataReference[] { HouseholdBaseData, HouseholdModeledData, Persons, Tours, HalfTour1, HalfTour2 };
-            string[] durableNames = chooser.SelectMany(c => c.DataNames).Concat(new[] { "NODA", "STOPS" }).ToArray();
+            string[] durableNames = ChooserColumns.Concat(new[] { "NODA", "STOPS" }).ToArray();
             durable = new double[durableNames.Length];
             mutable = new double[LevelOfService.Length];
             var known = new HashSet<string>(durableNames.Concat(LevelOfService));
@@ -193,27 +212,19 @@ namespace ModelComponent
         protected override void Start()
         {
             Initialize();
-            fills = new List<Tuple<int, int, Tuple<int, int>>>();
-            for (int c = 0; c < chooser.Length; c++)
-            {
-                for (int i = 0; i < chooser[c].DataNames.Length; i++)
-                {
-                    var at = Locate(chooser[c].DataNames[i], false);
-                    if (at != null)
-                    {
-                        fills.Add(Tuple.Create(c, i, at));
-                    }
-                }
-            }
+            fills = ChooserColumns.Select(c => Locate(c, false)).ToArray();
             destination = Locate("DEST");
         }
 
         /// <summary>Chooses the mode of the tour in the joined row.</summary>
         protected override IEnumerable<bool> Process()
         {
-            foreach (var fill in fills)
+            for (int c = 0; c < fills.Length; c++)
             {
-                ((System.Collections.IList)chooser[fill.Item1].AllData[0])[fill.Item2] = Convert.ChangeType(Value(fill.Item3), chooser[fill.Item1] == Tours ? typeof(double) : typeof(int));
+                if (fills[c] != null)
+                {
+                    SetChooser(c, Value(fills[c]));
+                }
             }
             int zone = (int)Value(destination);
             SetLevelOfService(PrepareChooser(), zone);

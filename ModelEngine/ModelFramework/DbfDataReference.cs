@@ -25,7 +25,7 @@ namespace ModelFramework
         public DbfDataReference(Dictionary<string, object> parameters) : base(parameters)
         {
             object max = GetParameter("maxrecords");
-            MaxRecords = max == null ? int.MaxValue : Convert.ToInt32(max);
+            MaxRecords = max == null ? long.MaxValue : Convert.ToInt64(max);
             object specs = GetParameter("columnSpecs");
             if (specs != null)
             {
@@ -39,7 +39,7 @@ namespace ModelFramework
         }
 
         /// <summary>The most rows read from the file.</summary>
-        public int MaxRecords { get; set; }
+        public long MaxRecords { get; set; }
 
         /// <summary>The columns as the file holds them, or as the configuration customises them.</summary>
         public List<ColumnDefinition> ColumnSpecs
