@@ -23,6 +23,13 @@ STEPS=(
     'UsualWorkplaceLocationChoiceModel.py UsualWorkplaceLocationTourModeChoiceLogsumModel.py'
     'TemporaryPrePassDataAssembly.py'
     'PassModels.py'
+    'DailyActivityPatternModelPreProcessor.py'
+    'DailyActivityPatternModel.py'
+    'TourDestinationChoiceUniversity.py TourModeChoiceLogsum_SchoolLocation.py'
+    'TourDestinationChoiceWork.py TourModeChoiceLogsum_Work.py'
+    'MandatoryTourTimeOfDayChoiceModelPreProcessor.py'
+    'TourTimeOfDayDAPFirstTours.py'
+    'TourTimeOfDayDAPSecondTours.py'
 )
 for step in "${STEPS[@]}"; do
     args=()
@@ -34,17 +41,16 @@ done
 # test's full name); each line goes when its step is written.
 PENDING=(
     'Tests.ModelComponent.FullyJointTourTest.'
-    'Tests.ModelComponent.PreDAPDataAssemblyTest.'
     'Tests.ModelComponent.PreFJTDataAssemblyTest.'
     'Tests.ModelComponent.PreINMDataAssemblyTest.'
-    'Tests.ModelComponent.PreTODDataAssemblyTest.'
     'Tests.ModelComponent.SchoolEscortTest.'
     'Tests.ModelComponent.StopDestinationTest.'
-    'Tests.ModelComponent.TourTimeOfDayTest.'
+    'Tests.ModelComponent.TourTimeOfDayTest.TestTourTimeOfDayFullyJoint'
+    'Tests.ModelComponent.TourTimeOfDayTest.TestTourTimeOfDayIndivNonMandNonEscort'
+    'Tests.ModelComponent.TourTimeOfDayTest.TestTourTimeOfDayIndivNonMandEscort'
+    'Tests.ModelComponent.TourTimeOfDayTest.TestTourTimeOfDayWorkBased'
     'Tests.ModelComponent.TourModeChoiceTest.TestFullTourModeChoice'
     'Tests.ModelComponent.TourModeChoiceTest.TestTourModeChoiceWorkBased'
-    'Tests.ModelComponent.TourDestinationChoiceTest.TestUniversityResults'
-    'Tests.ModelComponent.TourDestinationChoiceTest.TestWorkResults'
     'Tests.ModelComponent.TourDestinationChoiceTest.TestFullyJointTourResults'
     'Tests.ModelComponent.TourDestinationChoiceTest.TestINMTourResults'
     'Tests.ModelComponent.TourDestinationChoiceTest.TestWorkBasedTourResults'

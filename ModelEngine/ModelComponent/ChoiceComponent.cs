@@ -11,7 +11,7 @@ namespace ModelComponent
     /// (inputs, computed columns and earlier choices, by name), and it draws by multinomial, nested
     /// or ordered logit. Each choice fills the result column of its Name, which outputs and later
     /// choices read. The tours of the chosen alternatives expand the row: "expanded" outputs get one
-    /// row a tour, with TOURNUM (1, 2, ...) and TOURPURP.
+    /// row a tour, with TOURNUM (1, 2, ...), TOURPURP and TOURID (the row's Key x 10 + TOURNUM).
     /// </summary>
     public class ChoiceComponent : DataAssemblyComponent
     {
@@ -29,7 +29,7 @@ namespace ModelComponent
                     var names = Choices.Select(c => c.Name).ToList();
                     if (Choices.Any(c => c.Alternatives.Any(a => ToursOf(a).Any())))
                     {
-                        names.AddRange(new[] { "TOURNUM", "TOURPURP" });
+                        names.AddRange(new[] { "TOURNUM", "TOURPURP", "TOURID" });
                     }
                     results = new MemoryDataReference<object>("Choices", names.ToArray());
                 }
@@ -52,6 +52,7 @@ namespace ModelComponent
         {
             object[] row = results.FirstRow();
             var tours = new List<int>();
+            var key = Key == null ? null : Locate(Key);
             for (int i = 0; i < choices.Length; i++)
             {
                 AlternativeSpecification chosen = choices[i].Choose(this);
@@ -66,6 +67,7 @@ namespace ModelComponent
             {
                 row[choices.Length] = t + 1;
                 row[choices.Length + 1] = tours[t];
+                row[choices.Length + 2] = (long)Value(key) * 10 + t + 1;
                 yield return true;
             }
         }
@@ -111,7 +113,7 @@ namespace ModelComponent
             /// <summary>The chosen alternative; null when the When column is 0 or nothing is available.</summary>
             public AlternativeSpecification Choose(ChoiceComponent component)
             {
-                if (when != null && component.Value(when) == 0)
+                if (when != null && (Specification.WhenValue == null ? component.Value(when) == 0 : component.Value(when) != Specification.WhenValue))
                 {
                     return null;
                 }
@@ -140,13 +142,14 @@ namespace ModelComponent
     /// A choice as configured: the result column (Name); "multinomial", "nested" (with Nests, whose
     /// alternatives are the alternatives' values) or "ordered" (one utility from Coefficients and
     /// increasing Thresholds, one fewer than the alternatives, which are in order); a column When
-    /// whose 0 skips the choice, leaving Default.
+    /// whose 0 (or value other than WhenValue, when set) skips the choice, leaving Default.
     /// </summary>
     public class ChoiceSpecification
     {
         public string Name { get; set; }
         public string Model { get; set; } = "multinomial";
         public string When { get; set; }
+        public double? WhenValue { get; set; }
         public object Default { get; set; } = 0;
         public List<AlternativeSpecification> Alternatives { get; set; } = new List<AlternativeSpecification>();
         public List<NestNode> Nests { get; set; } = new List<NestNode>();

@@ -153,6 +153,13 @@ namespace ModelComponent
             return Locate(name, true);
         }
 
+        /// <summary>Where a column is among the computed references and inputs (not the results); null when missing.</summary>
+        protected Tuple<int, int> LocateInput(string name)
+        {
+            var results = new HashSet<IDataReference>(Results);
+            return Sources.Where(r => !results.Contains(r)).Select(r => Tuple.Create(Sources.IndexOf(r), r.GetDataOffset(name))).FirstOrDefault(t => t.Item2 >= 0);
+        }
+
         /// <summary>A column's value in the current joined row, as a number.</summary>
         protected double Value(Tuple<int, int> at)
         {

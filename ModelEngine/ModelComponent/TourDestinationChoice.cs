@@ -57,7 +57,7 @@ namespace ModelComponent
             when = When == null ? null : Locate(When);
             origin = Locate(OriginColumn);
             anchor = AnchorColumn == null ? null : Locate(AnchorColumn);
-            kept = Sources.Where(r => r != results).Select(r => Tuple.Create(Sources.IndexOf(r), r.GetDataOffset(DestinationColumn))).FirstOrDefault(t => t.Item2 >= 0);
+            kept = LocateInput(DestinationColumn);
             start = Locate("START", false);
             var names = SizeCoefficients.Keys.ToArray();
             IDataReference zoneData = DataReferences["Zones"];

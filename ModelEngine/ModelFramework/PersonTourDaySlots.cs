@@ -81,16 +81,23 @@ namespace ModelFramework
             {
                 throw new ArgumentException(string.Format("Tour {0}-{1} is not within the day", arrival, departure));
             }
-            ulong first = 1UL << arrival, last = 1UL << departure;
-            ulong interior = (last - 1) & ~((first << 1) - 1);
-            if ((interior & (used | arrive | depart)) != 0 || ((first | last) & used) != 0
-                || (arrival < departure && (arrive & first) != 0 && (depart & last) != 0))
+            if (!IsAvailable(arrival, departure))
             {
                 throw new ArgumentException(string.Format("Tour {0}-{1} overlaps an existing tour", arrival, departure));
             }
-            used |= interior;
+            ulong first = 1UL << arrival, last = 1UL << departure;
+            used |= (last - 1) & ~((first << 1) - 1);
             arrive |= first;
             depart |= last;
+        }
+
+        /// <summary>Whether AddTour would take the tour (arrival no later than departure, both within the day).</summary>
+        public bool IsAvailable(int arrival, int departure)
+        {
+            ulong first = 1UL << arrival, last = 1UL << departure;
+            ulong interior = (last - 1) & ~((first << 1) - 1);
+            return (interior & (used | arrive | depart)) == 0 && ((first | last) & used) == 0
+                && !(arrival < departure && (arrive & first) != 0 && (depart & last) != 0);
         }
 
         /// <summary>The number of free slots.</summary>
