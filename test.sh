@@ -30,6 +30,11 @@ STEPS=(
     'MandatoryTourTimeOfDayChoiceModelPreProcessor.py'
     'TourTimeOfDayDAPFirstTours.py'
     'TourTimeOfDayDAPSecondTours.py'
+    'SchoolEscortModel.py'
+    'FullyJointTourPreProcessor.py'
+    'FullyJointTour.py'
+    'FullyJointTourDestinationChoice.py TourModeChoiceLogsum_FullyJoint.py'
+    'FullyJointTourTimeOfDay.py'
 )
 for step in "${STEPS[@]}"; do
     args=()
@@ -40,18 +45,13 @@ done
 # Tests whose model step is not written yet, left out by name (a regular expression on the
 # test's full name); each line goes when its step is written.
 PENDING=(
-    'Tests.ModelComponent.FullyJointTourTest.'
-    'Tests.ModelComponent.PreFJTDataAssemblyTest.'
     'Tests.ModelComponent.PreINMDataAssemblyTest.'
-    'Tests.ModelComponent.SchoolEscortTest.'
     'Tests.ModelComponent.StopDestinationTest.'
-    'Tests.ModelComponent.TourTimeOfDayTest.TestTourTimeOfDayFullyJoint'
     'Tests.ModelComponent.TourTimeOfDayTest.TestTourTimeOfDayIndivNonMandNonEscort'
     'Tests.ModelComponent.TourTimeOfDayTest.TestTourTimeOfDayIndivNonMandEscort'
     'Tests.ModelComponent.TourTimeOfDayTest.TestTourTimeOfDayWorkBased'
     'Tests.ModelComponent.TourModeChoiceTest.TestFullTourModeChoice'
     'Tests.ModelComponent.TourModeChoiceTest.TestTourModeChoiceWorkBased'
-    'Tests.ModelComponent.TourDestinationChoiceTest.TestFullyJointTourResults'
     'Tests.ModelComponent.TourDestinationChoiceTest.TestINMTourResults'
     'Tests.ModelComponent.TourDestinationChoiceTest.TestWorkBasedTourResults'
 )

@@ -14,7 +14,8 @@ namespace ModelComponent
     /// entry, else Key) holds the whole number in the column of that name (or of the reference's "on"
     /// entry) of the driving row or, failing that, of the first earlier input that has it, and with the first row of an input that
     /// has no such column (a constant); a row that finds no match in a keyed input is dropped, or
-    /// joins zeros when the input is "optional". A driving row whose Where column is 0 is dropped.
+    /// joins zeros when the input is "optional"; an input with "join" false is left to the subclass.
+    /// A driving row whose Where column is 0 is dropped.
     /// Each output column is taken by name from the computed references, the results of a subclass's
     /// choices, then the inputs; an output with a "where" column takes only the rows where it is not
     /// 0, and an "expanded" output takes the rows that a subclass expands a driving row into (such as
@@ -47,7 +48,8 @@ namespace ModelComponent
         {
             var computed = DataReferences.Values.OfType<ComputedDataReference>().ToList();
             var results = Results.ToList();
-            var inputs = DataReferences.Values.Where(r => !r.IsOutput && r is DataReference && !(r is ComputedDataReference)).ToList();
+            var inputs = DataReferences.Values.Where(r => !r.IsOutput && r is DataReference && !(r is ComputedDataReference)
+                && Convert.ToBoolean(Parameter(r, "join") ?? true)).ToList();
             var outputs = DataReferences.Values.Where(r => r.IsOutput).ToList();
             Sources = computed.Cast<IDataReference>().Concat(results).Concat(inputs).ToList();
             int first = computed.Count + results.Count;

@@ -76,17 +76,7 @@ namespace ModelComponent
                 }
             }
             weights = new double[pairs.Count];
-            if (SlotsInput != null)
-            {
-                var input = new DbfDataReference(new Dictionary<string, object>
-                {
-                    { "name", "SlotsInput" }, { "filename", Path.Combine(BasePath ?? "", SlotsInput) }, { "columns", new[] { "PERSONID", "USED", "ARRIVE", "DEPART" } }
-                });
-                foreach (IList row in input)
-                {
-                    days[Convert.ToInt64(row[0])] = new PersonTourDaySlots(Convert.ToUInt64(row[1]), Convert.ToUInt64(row[2]), Convert.ToUInt64(row[3]));
-                }
-            }
+            DaySlotsTable.Read(this, SlotsInput, days);
         }
 
         private PersonTourDaySlots Day(long person)
@@ -137,18 +127,54 @@ namespace ModelComponent
 
         protected override int Finish()
         {
-            if (SlotsOutput != null)
-            {
-                var output = new MemoryDataReference<object>("SlotsOutput", new[] { "PERSONID", "USED", "ARRIVE", "DEPART" });
-                output.AllData = days.OrderBy(p => p.Key).Select(p =>
-                {
-                    ulong used, arrive, depart;
-                    p.Value.ExportBitwiseEncodedValues(out used, out arrive, out depart);
-                    return (IList)new object[] { p.Key, used, arrive, depart };
-                }).ToList();
-                DBPersist.Save(output, Path.Combine(BasePath ?? "", SlotsOutput));
-            }
+            DaySlotsTable.Write(this, SlotsOutput, days);
             return 0;
+        }
+    }
+}
+
+namespace ModelComponent
+{
+    /// <summary>
+    /// The persons' days (PersonTourDaySlots) as a table: PERSONID and the three bit maps USED,
+    /// ARRIVE and DEPART; a file name is relative to the component's BasePath.
+    /// </summary>
+    public static class DaySlotsTable
+    {
+        private static readonly string[] Columns = { "PERSONID", "USED", "ARRIVE", "DEPART" };
+
+        /// <summary>Adds the days of the file to days; no file name adds none.</summary>
+        public static void Read(ModelComponent component, string file, Dictionary<long, PersonTourDaySlots> days)
+        {
+            if (file == null)
+            {
+                return;
+            }
+            var input = new DbfDataReference(new Dictionary<string, object>
+            {
+                { "name", "Days" }, { "filename", Path.Combine(component.BasePath ?? "", file) }, { "columns", Columns }
+            });
+            foreach (IList row in input)
+            {
+                days[Convert.ToInt64(row[0])] = new PersonTourDaySlots(Convert.ToUInt64(row[1]), Convert.ToUInt64(row[2]), Convert.ToUInt64(row[3]));
+            }
+        }
+
+        /// <summary>Writes the days by PERSONID; no file name writes nothing.</summary>
+        public static void Write(ModelComponent component, string file, Dictionary<long, PersonTourDaySlots> days)
+        {
+            if (file == null)
+            {
+                return;
+            }
+            var output = new MemoryDataReference<object>("Days", Columns);
+            output.AllData = days.OrderBy(p => p.Key).Select(p =>
+            {
+                ulong used, arrive, depart;
+                p.Value.ExportBitwiseEncodedValues(out used, out arrive, out depart);
+                return (IList)new object[] { p.Key, used, arrive, depart };
+            }).ToList();
+            component.DBPersist.Save(output, Path.Combine(component.BasePath ?? "", file));
         }
     }
 }
