@@ -35,6 +35,12 @@ STEPS=(
     'FullyJointTour.py'
     'FullyJointTourDestinationChoice.py TourModeChoiceLogsum_FullyJoint.py'
     'FullyJointTourTimeOfDay.py'
+    'IndividualNonMandatoryPreProcessor.py'
+    'IndividualNonMandatory.py'
+    'IndividualNonMandatoryTourDestinationChoice.py TourModeChoiceLogsum_IndividualNonMandatory.py'
+    'IndividualNonMandatoryEscortTourDestinationChoice.py TourModeChoiceLogsum_IndividualNonMandatory_Escort.py'
+    'TourTimeOfDayIndNonMandNonEscort.py'
+    'TourTimeOfDayIndNonMandEscort.py'
 )
 for step in "${STEPS[@]}"; do
     args=()
@@ -45,14 +51,10 @@ done
 # Tests whose model step is not written yet, left out by name (a regular expression on the
 # test's full name); each line goes when its step is written.
 PENDING=(
-    'Tests.ModelComponent.PreINMDataAssemblyTest.'
     'Tests.ModelComponent.StopDestinationTest.'
-    'Tests.ModelComponent.TourTimeOfDayTest.TestTourTimeOfDayIndivNonMandNonEscort'
-    'Tests.ModelComponent.TourTimeOfDayTest.TestTourTimeOfDayIndivNonMandEscort'
     'Tests.ModelComponent.TourTimeOfDayTest.TestTourTimeOfDayWorkBased'
     'Tests.ModelComponent.TourModeChoiceTest.TestFullTourModeChoice'
     'Tests.ModelComponent.TourModeChoiceTest.TestTourModeChoiceWorkBased'
-    'Tests.ModelComponent.TourDestinationChoiceTest.TestINMTourResults'
     'Tests.ModelComponent.TourDestinationChoiceTest.TestWorkBasedTourResults'
 )
 

@@ -75,6 +75,10 @@ namespace ModelComponent
         private readonly RecalculationFlag flag = new RecalculationFlag();
         private int decisionMaker;
         private MatrixDataReference[] highway, transit;
+        /// <summary>The origin and skims of the last chooser, and their rows, kept while they stay the same.</summary>
+        private int skimOrigin;
+        private MatrixReaderDataReference[] skimPeriods = new MatrixReaderDataReference[0];
+        private double[][] skimRows;
         private readonly MemoryDataReference<object> results = new MemoryDataReference<object>("ModeChoice", new[] { "MODE" });
         private Tuple<int, int>[] fills;
         private Tuple<int, int> destination;
@@ -152,7 +156,7 @@ namespace ModelComponent
             return logsums;
         }
 
-        /// <summary>Copies the chooser into the durable values; returns the origin's skim rows (out, back).</summary>
+        /// <summary>Copies the chooser into the durable values; returns the origin's skim rows (out, back), read again only when they change.</summary>
         private double[][] PrepareChooser()
         {
             decisionMaker++;
@@ -169,14 +173,22 @@ namespace ModelComponent
             durable[d++] = household[0] == 0 || noDriver || PartySize > 1 ? 1 : 0;
             durable[d] = HalfTour1.FirstRow().Sum() + HalfTour2.FirstRow().Sum();
             int origin = Origin;
-            var rows = new List<double[]>();
-            foreach (double time in new[] { Tour("START"), Tour("END") })
+            var periods = new[] { Tour("START"), Tour("END") }.SelectMany(time => new[]
             {
-                var road = MatrixDataReference.FindMatrixForTime(time, highway) as MatrixReaderDataReference;
-                var transitSkim = MatrixDataReference.FindMatrixForTime(time, transit) as MatrixReaderDataReference;
+                MatrixDataReference.FindMatrixForTime(time, highway) as MatrixReaderDataReference,
+                MatrixDataReference.FindMatrixForTime(time, transit) as MatrixReaderDataReference
+            }).ToArray();
+            if (origin == skimOrigin && periods.SequenceEqual(skimPeriods))
+            {
+                return skimRows;
+            }
+            var rows = new List<double[]>();
+            for (int p = 0; p < periods.Length; p += 2)
+            {
+                MatrixReaderDataReference road = periods[p], transitSkim = periods[p + 1];
                 if (road == null)
                 {
-                    throw new ModelFrameworkException(GetType().Name + ": no highway skims for " + time);
+                    throw new ModelFrameworkException(GetType().Name + ": no highway skims for " + Tour(p == 0 ? "START" : "END"));
                 }
                 foreach (string core in new[] { "TIME", "DIST", "TOLL" })
                 {
@@ -189,7 +201,9 @@ namespace ModelComponent
                     rows.Add(transitSkim == null ? new double[NumberOfZones] : transitSkim[origin]);
                 }
             }
-            return rows.ToArray();
+            skimOrigin = origin;
+            skimPeriods = periods;
+            return skimRows = rows.ToArray();
         }
 
         /// <summary>The round trip to the zone: out from the first nine rows, back from the last nine.</summary>
