@@ -41,8 +41,17 @@ STEPS=(
     'IndividualNonMandatoryEscortTourDestinationChoice.py TourModeChoiceLogsum_IndividualNonMandatory_Escort.py'
     'TourTimeOfDayIndNonMandNonEscort.py'
     'TourTimeOfDayIndNonMandEscort.py'
+    'StopGeneration.py'
+    'TourModeChoiceHomeBased.py'
+    'WorkBasedSubTourPreProcessor.py'
+    'WorkBasedSubTour.py'
+    'WorkBasedTourDestinationChoice.py TourModeChoiceLogsum_WorkBased.py'
+    'WorkBasedTourTimeOfDay.py'
+    'WorkBasedStopGeneration.py'
+    'WorkBasedTourModeChoice.py'
 )
 for step in "${STEPS[@]}"; do
+    echo "Model step: $step"
     args=()
     for script in $step; do args+=("../script/$script"); done
     (cd bin && MONO_IOMAP=all mono ModelEngine.exe "${args[@]}")
@@ -52,10 +61,6 @@ done
 # test's full name); each line goes when its step is written.
 PENDING=(
     'Tests.ModelComponent.StopDestinationTest.'
-    'Tests.ModelComponent.TourTimeOfDayTest.TestTourTimeOfDayWorkBased'
-    'Tests.ModelComponent.TourModeChoiceTest.TestFullTourModeChoice'
-    'Tests.ModelComponent.TourModeChoiceTest.TestTourModeChoiceWorkBased'
-    'Tests.ModelComponent.TourDestinationChoiceTest.TestWorkBasedTourResults'
 )
 
 where="cat != NeverRun"

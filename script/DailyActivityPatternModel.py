@@ -2,7 +2,7 @@
 # non-mandatory, 3 at home) by person type, and for a mandatory pattern the mandatory tours
 # (MANDTOURS: 1-2 work, 1-2 school, 1-2 university, work and school, work and university).
 # data/PersonPatterns.dbf, one row a person; data/MandatoryTours.dbf, one row a mandatory tour
-# (TOURID = PERSONID x 10 + TOURNUM; DEST 0 but the school zone for school tours).
+# (TOURID = PERSONID x 100 + 10 + TOURNUM; DEST 0 but the school zone for school tours).
 from datarefs import ref, dbf, output
 import DailyActivityPatternModelPreProcessor as pre
 
@@ -17,6 +17,7 @@ TOURCOLUMNS = ["TOURID", "PERSONID", "HHID", "TOURNUM", "TOURPURP", "DEST", "HHZ
 config = {
     "type": "ChoiceComponent",
     "key": "PERSONID",
+    "tourKind": 1,
     "choices": [
         {"name": "DAP", "alternatives": [
             {"value": 1, "coefficients": {"FTW": 2.3, "PTW": 1.3, "UNI": 1.4, "DCH": 2.5, "PCH": 2.8, "NOMAND": -999}},

@@ -1,6 +1,6 @@
 # Fully joint tours: each household's joint tour (JOINT: none or its purpose), the party's
 # composition (COMPOS: 1 adults, 2 children, 3 mixed) and who takes part (PARTY, PART1-PART6);
-# data/JointTours.dbf, one row a joint tour (TOURID = HHID x 10 + TOURNUM), no destination or
+# data/JointTours.dbf, one row a joint tour (TOURID = HHID x 100 + 20 + TOURNUM), no destination or
 # times yet.
 from datarefs import ref, dbf, output
 import FullyJointTourPreProcessor as pre
@@ -17,6 +17,7 @@ TOURCOLUMNS = ["TOURID", "HHID", "TOURNUM", "TOURPURP", "COMPOS", "DEST", "HHZON
 config = {
     "type": "FullyJointTour",
     "key": "HHID",
+    "tourKind": 2,
     "choices": [
         {"name": "JOINT", "alternatives": [
             {"value": 0}, purpose(SHOPPING, -3.0), purpose(MEAL, -3.6), purpose(PERSONALBUSINESS, -3.8), purpose(SOCIALRECREATION, -3.2)]},

@@ -1,7 +1,7 @@
 # Individual non-mandatory tours: each person's pattern of up to three meal, shopping, personal
 # business, social/recreation and escort tours (INMPATTERN, a TourGenerationEnum name), none for
 # persons at home; data/INMPatterns.dbf, one row a person, and data/INMTours.dbf, one row a tour
-# (TOURID = PERSONID x 10 + TOURNUM), no destination or times yet.
+# (TOURID = PERSONID x 100 + 30 + TOURNUM), no destination or times yet.
 from itertools import combinations_with_replacement
 from datarefs import ref, dbf, output
 import IndividualNonMandatoryPreProcessor as pre
@@ -35,6 +35,7 @@ TOURCOLUMNS = ["TOURID", "PERSONID", "HHID", "TOURNUM", "TOURPURP", "DEST", "HHZ
 config = {
     "type": "TourGeneration",
     "key": "PERSONID",
+    "tourKind": 3,
     "choices": [{"name": "INMPATTERN", "alternatives": PATTERNS}],
     "dataReferences": [
         dbf("Persons", "../data/INMPersons.dbf", pre.COLUMNS),

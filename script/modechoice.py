@@ -26,13 +26,14 @@ def modes(constants={}, coefficients={}):
              "coefficients": dict(COEFFICIENTS[m], **coefficients.get(m, {}))} for m in sorted(CONSTANTS)]
 
 def config(type, constants={}, coefficients={}, references=[], **more):
-    """The configuration of a TourModeChoiceLogit class over the skims and the zones' parking costs."""
+    """The configuration of a TourModeChoiceLogit class over the skims and the zones' parking costs;
+    references (the tours that it chooses modes for, first, and its outputs) only when it runs."""
     result = {
         "type": type,
         "numberOfZones": 3000,
         "modes": modes(constants, coefficients),
         "nests": NESTS,
-        "dataReferences": skims.highway() + skims.transit() + [dbf("Zones", "../data/zones.dbf", ["ZONE", "PARKCOST"])] + references,
+        "dataReferences": references + skims.highway() + skims.transit() + [dbf("Zones", "../data/zones.dbf", ["ZONE", "PARKCOST"], join=False)],
     }
     result.update(more)
     return result

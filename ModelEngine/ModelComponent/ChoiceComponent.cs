@@ -11,11 +11,13 @@ namespace ModelComponent
     /// (inputs, computed columns and earlier choices, by name), and it draws by multinomial, nested
     /// or ordered logit. Each choice fills the result column of its Name, which outputs and later
     /// choices read. The tours of the chosen alternatives expand the row: "expanded" outputs get one
-    /// row a tour, with TOURNUM (1, 2, ...), TOURPURP and TOURID (the row's Key x 10 + TOURNUM).
+    /// row a tour, with TOURNUM (1, 2, ...), TOURPURP and TOURID (the row's Key x 100 + TourKind x 10 +
+    /// TOURNUM, so that the tours of different kinds have different ids).
     /// </summary>
     public class ChoiceComponent : DataAssemblyComponent
     {
         public List<ChoiceSpecification> Choices { get; set; } = new List<ChoiceSpecification>();
+        public int TourKind { get; set; }
 
         private MemoryDataReference<object> results;
         private Choice[] choices;
@@ -67,7 +69,7 @@ namespace ModelComponent
             {
                 row[choices.Length] = t + 1;
                 row[choices.Length + 1] = tours[t];
-                row[choices.Length + 2] = (long)Value(key) * 10 + t + 1;
+                row[choices.Length + 2] = ((long)Value(key) * 10 + TourKind) * 10 + t + 1;
                 yield return true;
             }
         }

@@ -68,6 +68,10 @@ namespace ModelComponent
                     {
                         reference["filename"] = Path.GetFullPath(Path.Combine(BasePath, (string)filename));
                     }
+                    if (BasePath != null && reference.TryGetValue("filenames", out filename))
+                    {
+                        reference["filenames"] = filename.To<List<string>>().Select(f => Path.GetFullPath(Path.Combine(BasePath, f))).ToList();
+                    }
                     IDataReference created = CreateDataReference(reference);
                     DataReferences[created.Name] = created;
                 }

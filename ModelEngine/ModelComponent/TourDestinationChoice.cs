@@ -230,4 +230,13 @@ namespace ModelComponent
             AnchorColumn = "WORKZONE";
         }
     }
+
+    /// <summary>Work-based sub-tours start at the workplace.</summary>
+    public class TourDestinationChoiceWorkBased : TourDestinationChoice
+    {
+        public TourDestinationChoiceWorkBased()
+        {
+            OriginColumn = "WORKZONE";
+        }
+    }
 }

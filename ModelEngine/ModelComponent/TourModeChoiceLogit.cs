@@ -18,7 +18,8 @@ namespace ModelComponent
     /// TOLL (highway) or TRNTIME (transit) whose time window holds the tour's start (out) and end
     /// (back), read from the origin's row. As a logsum provider, ComputeLogsums gives the logsum of
     /// each destination; run as a component, it chooses the mode of each driving row (a tour with
-    /// its DEST), filling the chooser's columns by name from the joined row, and writes MODE.
+    /// its DEST), filling the chooser's columns by name from the joined row, and writes MODE (0 for a
+    /// tour without destination).
     /// </summary>
     public class TourModeChoiceLogit : DataAssemblyComponent
     {
@@ -94,10 +95,10 @@ namespace ModelComponent
             get { return HouseholdBaseData.FirstRow()[0]; }
         }
 
-        /// <summary>The people travelling together.</summary>
+        /// <summary>The people travelling together: Tours' PARTY, at least one.</summary>
         protected virtual double PartySize
         {
-            get { return 1; }
+            get { return Math.Max(1, Tour("PARTY")); }
         }
 
         private double Tour(string column)
@@ -241,8 +242,12 @@ namespace ModelComponent
                 }
             }
             int zone = (int)Value(destination);
-            SetLevelOfService(PrepareChooser(), zone);
-            IAlternative chosen = logit.Choose(nests, flag, decisionMaker);
+            IAlternative chosen = null;
+            if (zone > 0)
+            {
+                SetLevelOfService(PrepareChooser(), zone);
+                chosen = logit.Choose(nests, flag, decisionMaker);
+            }
             results.FirstRow()[0] = chosen == null ? 0 : chosen.IntrinsicValue;
             yield return false;
         }

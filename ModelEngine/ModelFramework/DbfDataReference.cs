@@ -26,6 +26,7 @@ namespace ModelFramework
         {
             object max = GetParameter("maxrecords");
             MaxRecords = max == null ? long.MaxValue : Convert.ToInt64(max);
+            FileNames = GetParameter("filenames")?.To<List<string>>();
             object specs = GetParameter("columnSpecs");
             if (specs != null)
             {
@@ -37,6 +38,9 @@ namespace ModelFramework
                 allData = new List<IList>();
             }
         }
+
+        /// <summary>Files read one after the other instead of FileName ("filenames"); a column that one lacks reads 0.</summary>
+        public List<string> FileNames { get; set; }
 
         /// <summary>The most rows read from the file.</summary>
         public long MaxRecords { get; set; }
@@ -66,7 +70,7 @@ namespace ModelFramework
         {
             get
             {
-                if (dataNames == null && !IsOutput && FileName != null)
+                if (dataNames == null && !IsOutput && (FileName ?? FileNames?[0]) != null)
                 {
                     dataNames = FileColumns().Select(c => c.Name).ToArray();
                 }
@@ -165,25 +169,42 @@ namespace ModelFramework
             return new ColumnDefinition(DataNames[column], ColumnDefinition.DbfDataType.Number, 18, whole ? 0 : 6);
         }
 
+        /// <summary>The rows of the file, or of each of the files in turn.</summary>
         private IEnumerator<IList> ReadRows()
         {
-            DbfFile file = Open();
+            long n = 0;
+            foreach (string path in FileNames ?? new List<string> { FileName })
+            {
+                using (IEnumerator<IList> rows = ReadRows(path, FileNames != null))
+                {
+                    for (; n < MaxRecords && rows.MoveNext(); n++)
+                    {
+                        yield return rows.Current;
+                    }
+                }
+            }
+        }
+
+        /// <summary>A file's rows; a column that the file lacks reads 0 when missingReadsZero, else throws.</summary>
+        private IEnumerator<IList> ReadRows(string path, bool missingReadsZero)
+        {
+            DbfFile file = Open(path);
             try
             {
                 DbfHeader header = file.Header;
                 int[] offsets = DataNames.Select(n => header.FindColumn(n)).ToArray();
                 int missing = Array.IndexOf(offsets, -1);
-                if (missing >= 0)
+                if (missing >= 0 && !missingReadsZero)
                 {
-                    throw new ModelFrameworkException(string.Format("{0}: no column {1} in {2}", Name, DataNames[missing], FileName));
+                    throw new ModelFrameworkException(string.Format("{0}: no column {1} in {2}", Name, DataNames[missing], path));
                 }
                 var record = new DbfRecord(header);
-                for (long n = 0; n < MaxRecords && file.ReadNext(record); n++)
+                while (file.ReadNext(record))
                 {
                     var row = new object[offsets.Length];
                     for (int i = 0; i < row.Length; i++)
                     {
-                        row[i] = Parse(header[offsets[i]], record[offsets[i]]);
+                        row[i] = offsets[i] < 0 ? 0 : Parse(header[offsets[i]], record[offsets[i]]);
                     }
                     yield return row;
                 }
@@ -207,21 +228,21 @@ namespace ModelFramework
 
         private DbfColumn[] FileColumns()
         {
-            DbfFile file = Open();
+            DbfFile file = Open(FileName ?? FileNames[0]);
             file.Close();
             return Enumerable.Range(0, file.Header.ColumnCount).Select(i => file.Header[i]).ToArray();
         }
 
-        private DbfFile Open()
+        private DbfFile Open(string path)
         {
             var file = new DbfFile();
             try
             {
-                file.Open(FileName, FileMode.Open);
+                file.Open(path, FileMode.Open);
             }
             catch (IOException e)
             {
-                throw new ModelFrameworkException(string.Format("{0}: can't open {1}", Name, FileName), e);
+                throw new ModelFrameworkException(string.Format("{0}: can't open {1}", Name, path), e);
             }
             return file;
         }
