@@ -12,7 +12,7 @@ if [ -f src/TestData/TestData.csproj ]; then
     (cd bin && MONO_IOMAP=all mono TestData.exe ../data)
 fi
 
-# The model steps written so far, in run order, through the program's start: each line is a
+# The model steps, in run order (SimpleIntegration.FullModelRun's), through the program's start: each line is a
 # script and, for a component that uses a mode choice logsum, the logsum script. A step whose
 # component does not return 0 stops the test command.
 STEPS=(
@@ -49,6 +49,9 @@ STEPS=(
     'WorkBasedTourTimeOfDay.py'
     'WorkBasedStopGeneration.py'
     'WorkBasedTourModeChoice.py'
+    'StopDestination.py'
+    'StopTimeOfDay.py'
+    'TripModeChoice.py'
 )
 for step in "${STEPS[@]}"; do
     echo "Model step: $step"
@@ -57,17 +60,6 @@ for step in "${STEPS[@]}"; do
     (cd bin && MONO_IOMAP=all mono ModelEngine.exe "${args[@]}")
 done
 
-# Tests whose model step is not written yet, left out by name (a regular expression on the
-# test's full name); each line goes when its step is written.
-PENDING=(
-    'Tests.ModelComponent.StopDestinationTest.'
-)
-
-where="cat != NeverRun"
-for test in "${PENDING[@]}"; do
-    where="$where && test !~ '$test'"
-done
-
 runner="$(find "${NUGET_PACKAGES:-$HOME/.nuget/packages}/nunit.consolerunner/3.16.3" -name nunit3-console.exe | head -1)"
 cd bin
-MONO_IOMAP=all mono "$runner" Tests.dll UtilsTests.dll --where "$where" --noheader "$@"
+MONO_IOMAP=all mono "$runner" Tests.dll UtilsTests.dll --noheader "$@"

@@ -6,4 +6,4 @@ from datarefs import dbf
 
 config = sg.config(dbf("Tours", "../data/WorkBasedTours.dbf", wbs.TOURCOLUMNS), "TOURID", wbs.TOURCOLUMNS, 2,
                    [sg.SHOPPING, sg.MEAL, sg.PERSONALBUSINESS], {sg.SHOPPING: -3.5, sg.MEAL: -3.5, sg.PERSONALBUSINESS: -3.5},
-                   "../data/WorkBasedTourStops.dbf", "../data/WorkBasedStops.dbf")
+                   "../data/WorkBasedTourStops.dbf", "../data/WorkBasedStops.dbf", "WORKZONE")

@@ -14,7 +14,8 @@ namespace ModelComponent
     /// the "Zones" reference; a zone's utility is Coefficients["SIZE"] x ln(size) + ["LOGSUM"] x the
     /// mode choice logsum of its TourModeChoiceLogsum, for the chooser filled by name from the row,
     /// + ["DISTANCE"] x the highway distance from the origin + ["ANCHOR"] where the zone is the row's
-    /// AnchorColumn (such as the usual workplace). Other rows keep the zone of their input column
+    /// AnchorColumn (such as the usual workplace) + ["DETOUR"] x the miles that going on through the
+    /// zone to the row's DetourColumn adds to going there directly. Other rows keep the zone of their input column
     /// of the result's name (DestinationColumn, DEST by default), which the outputs take by name. StatsFile, when set, gets the tours chosen, the mean
     /// distance and the ten zones chosen most.
     /// </summary>
@@ -28,6 +29,8 @@ namespace ModelComponent
         /// <summary>The row's column holding the zone the tour starts from.</summary>
         public string OriginColumn { get; set; } = "HHZON";
         public string AnchorColumn { get; set; }
+        /// <summary>The row's column holding the zone the traveller goes on to (a stop's tour destination), for DETOUR.</summary>
+        public string DetourColumn { get; set; }
         /// <summary>The tour's start and end hours for the logsum when the row has none.</summary>
         public double[] TourTimes { get; set; } = { 8, 17 };
         public string StatsFile { get; set; }
@@ -35,7 +38,7 @@ namespace ModelComponent
         public string DestinationColumn { get; set; } = "DEST";
 
         private MemoryDataReference<object> results;
-        private Tuple<int, int> when, origin, anchor, kept, start;
+        private Tuple<int, int> when, origin, anchor, kept, start, detour;
         private Tuple<int, int>[] fills;
         private int[] zones;
         private double[] lnSize, weights, distance;
@@ -57,6 +60,7 @@ namespace ModelComponent
             when = When == null ? null : Locate(When);
             origin = Locate(OriginColumn);
             anchor = AnchorColumn == null ? null : Locate(AnchorColumn);
+            detour = DetourColumn == null ? null : Locate(DetourColumn);
             kept = LocateInput(DestinationColumn);
             start = Locate("START", false);
             var names = SizeCoefficients.Keys.ToArray();
@@ -115,12 +119,14 @@ namespace ModelComponent
         {
             double[] logsums = Logsums();
             distance = skim == null ? null : skim[from];
-            int anchorZone = anchor == null ? -1 : (int)Value(anchor);
+            int anchorZone = anchor == null ? -1 : (int)Value(anchor), onTo = detour == null ? 0 : (int)Value(detour);
+            double[] fromOnTo = onTo > 0 && skim != null ? skim[onTo] : null;
             for (int i = 0; i < zones.Length; i++)
             {
                 int zone = zones[i];
                 double utility = Coefficient("SIZE") * lnSize[i] + (logsums == null ? 0 : Coefficient("LOGSUM") * logsums[i])
-                    + (distance == null ? 0 : Coefficient("DISTANCE") * distance[zone - 1]) + (zone == anchorZone ? Coefficient("ANCHOR") : 0);
+                    + (distance == null ? 0 : Coefficient("DISTANCE") * distance[zone - 1]) + (zone == anchorZone ? Coefficient("ANCHOR") : 0)
+                    + (fromOnTo == null ? 0 : Coefficient("DETOUR") * (distance[zone - 1] + fromOnTo[zone - 1] - distance[onTo - 1]));
                 weights[i] = Available(zone) ? Math.Exp(utility) : 0;
             }
             int index = MonteCarlo.DrawIndex(weights, weights.Length);
