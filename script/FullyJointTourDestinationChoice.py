@@ -2,21 +2,11 @@
 # tour mode choice logsum (TourModeChoiceLogsum_FullyJoint.py) and distance; data/JointTours.dbf
 # rewritten with DEST, data/OutputTourDestinationChoiceFullyJoint.Dbf (TOURID, HHID, TOURNUM, DEST,
 # HHZON, TOURPURP, PARTY) and ...Stats.txt.
-from datarefs import dbf, output
+from datarefs import output
 import FullyJointTour as fjt
-import skims
+import destination
 
-config = {
-    "type": "TourDestinationChoiceFullyJoint",
-    "numberOfZones": 3000,
-    "sizeCoefficients": {"RETEMP": 0.0, "SVCEMP": -0.7, "HH": -2.0},
-    "coefficients": {"SIZE": 1.0, "LOGSUM": 0.6, "DISTANCE": -0.25},
-    "tourTimes": [10.0, 14.0],
-    "statsFile": "../data/OutputTourDestinationChoiceFullyJointStats.txt",
-    "dataReferences": [
-        dbf("Tours", "../data/JointTours.dbf", fjt.TOURCOLUMNS),
-        dbf("Zones", "../data/zones.dbf", ["ZONE", "RETEMP", "SVCEMP", "HH"]),
-        output("Destinations", "../data/OutputTourDestinationChoiceFullyJoint.Dbf", ["TOURID", "HHID", "TOURNUM", "DEST", "HHZON", "TOURPURP", "PARTY"]),
-        output("JointTours", "../data/JointTours.dbf", fjt.TOURCOLUMNS),
-    ] + skims.highway("Distance", ["DIST"])[:1],
-}
+config = destination.config("TourDestinationChoiceFullyJoint", "../data/JointTours.dbf", fjt.TOURCOLUMNS,
+                            {"RETEMP": 0.0, "SVCEMP": -0.7, "HH": -2.0}, {"SIZE": 1.0, "LOGSUM": 0.6, "DISTANCE": -0.25}, [10.0, 14.0],
+                            [output("Destinations", "../data/OutputTourDestinationChoiceFullyJoint.Dbf",
+                                    ["TOURID", "HHID", "TOURNUM", "DEST", "HHZON", "TOURPURP", "PARTY"])], stats="FullyJoint")

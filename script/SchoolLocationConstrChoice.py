@@ -12,7 +12,7 @@ config = {
     "coefficients": {"SIZE": 1.0, "DISTANCE": -0.8},
     "dataReferences": [
         dbf("Children", "../data/Children.dbf", ["PERSONID", "HHID", "HHZON", "PTYPE"]),
-        dbf("Zones", "../data/zones.dbf", ["ZONE", "ENRK12"]),
+        dbf("Zones", "../data/zones.dbf", ["ZONE", "ENRK12"], join=False),
         ref("matrixreader", "Distance", filename="../data/OffPeak_Hwy.DAT", columns=["DIST"]),
         output("Assignment", "../data/SchoolLocationAssignment.Dbf", ["PERSONID", "SCHOOLZONE", "HHID", "HHZON"]),
     ],

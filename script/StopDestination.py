@@ -16,7 +16,7 @@ config = {
     "coefficients": {"SIZE": 1.0, "DETOUR": -0.7},
     "dataReferences": [
         ref("dbffile", "Stops", filenames=["../data/Stops.dbf", "../data/WorkBasedStops.dbf"], columns=COLUMNS),
-        dbf("Zones", "../data/zones.dbf", ["ZONE", "RETEMP", "SVCEMP", "HH", "ENRK12"]),
+        dbf("Zones", "../data/zones.dbf", ["ZONE", "RETEMP", "SVCEMP", "HH", "ENRK12"], join=False),
         output("StopLocations", "../data/StopLocations.dbf", COLUMNS + ["STOPZONE"]),
     ] + skims.highway("Distance", ["DIST"])[:1],
 }

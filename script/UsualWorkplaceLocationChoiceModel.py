@@ -17,7 +17,7 @@ config = {
         dbf("Workers", "../data/Workers.dbf", ["PERSONID", "HHID", "HHZON", "AGE", "MALE", "WORKER", "STUDENT", "HHSIZE",
                                                  "HHINC5S", "HHINCDUMMY", "NUMWORKERS", "AUTOS", "USUALWP"]),
         ref("computed", "Tour", expressions=[("TOURPURP", "Work")]),
-        dbf("Zones", "../data/zones.dbf", ["ZONE", "TOTEMP"]),
+        dbf("Zones", "../data/zones.dbf", ["ZONE", "TOTEMP"], join=False),
         output("Workplaces", "../data/OutputPersonsWorkplaceLocationTest.Dbf", ["PERSONID", "WORKZONE", "HHID", "HHZON"]),
     ] + skims.highway("Distance", ["DIST"])[:1],
 }
