@@ -77,7 +77,7 @@ namespace ModelComponent
             weights[0] = Math.Exp(Coefficient("ALONE") + Coefficient("AGE") * Value(age));
             for (int m = 0; slot >= 0 && m < members.Count; m++)
             {
-                PersonTourDaySlots day = Day(Convert.ToInt64(members[m][adultId]));
+                PersonTourDaySlots day = DaySlotsTable.Day(days, Convert.ToInt64(members[m][adultId]));
                 int[] ends = toSchool ? day.ArrivalPeriods3AMBased : day.DeparturePeriods3AMBased;
                 weights[1 + 2 * m] = ends[slot] == 1 ? Math.Exp(Coefficient("RIDESHARE")) : 0;
                 weights[2 + 2 * m] = day.IsAvailable(slot, slot) ? Math.Exp(Coefficient("ESCORT")
@@ -95,18 +95,8 @@ namespace ModelComponent
             row[at + 1] = 2 - chosen % 2;
             if (chosen % 2 == 0)
             {
-                Day(Convert.ToInt64(escort[adultId])).AddTour(slot, slot);
+                DaySlotsTable.Day(days, Convert.ToInt64(escort[adultId])).AddTour(slot, slot);
             }
-        }
-
-        private PersonTourDaySlots Day(long person)
-        {
-            PersonTourDaySlots day;
-            if (!days.TryGetValue(person, out day))
-            {
-                days[person] = day = new PersonTourDaySlots();
-            }
-            return day;
         }
 
         protected override int Finish()

@@ -79,16 +79,6 @@ namespace ModelComponent
             DaySlotsTable.Read(this, SlotsInput, days);
         }
 
-        private PersonTourDaySlots Day(long person)
-        {
-            PersonTourDaySlots day;
-            if (!days.TryGetValue(person, out day))
-            {
-                days[person] = day = new PersonTourDaySlots();
-            }
-            return day;
-        }
-
         protected override IEnumerable<bool> Process()
         {
             object[] row = results.FirstRow();
@@ -101,7 +91,7 @@ namespace ModelComponent
             }
             else
             {
-                var travellers = persons.Select(p => (long)Value(p)).Where(p => p != 0).Select(Day).ToList();
+                var travellers = persons.Select(p => (long)Value(p)).Where(p => p != 0).Select(p => DaySlotsTable.Day(days, p)).ToList();
                 int first = window == null ? 0 : Math.Max(0, (int)Value(window[0]));
                 int last = window == null ? 47 : Math.Min(47, (int)Value(window[1]));
                 double perSlot = Coefficient("DURATION") + durationColumns.Select((c, i) => durationCoefficients[i] * Value(c)).Sum();
@@ -158,6 +148,17 @@ namespace ModelComponent
             {
                 days[Convert.ToInt64(row[0])] = new PersonTourDaySlots(Convert.ToUInt64(row[1]), Convert.ToUInt64(row[2]), Convert.ToUInt64(row[3]));
             }
+        }
+
+        /// <summary>The person's day, a new empty one when the person has none yet.</summary>
+        public static PersonTourDaySlots Day(Dictionary<long, PersonTourDaySlots> days, long person)
+        {
+            PersonTourDaySlots day;
+            if (!days.TryGetValue(person, out day))
+            {
+                days[person] = day = new PersonTourDaySlots();
+            }
+            return day;
         }
 
         /// <summary>Writes the days by PERSONID; no file name writes nothing.</summary>
