@@ -62,4 +62,5 @@ done
 
 runner="$(find "${NUGET_PACKAGES:-$HOME/.nuget/packages}/nunit.consolerunner/3.16.3" -name nunit3-console.exe | head -1)"
 cd bin
-MONO_IOMAP=all mono "$runner" Tests.dll UtilsTests.dll --noheader "$@"
+# In process: under Mono the separate test agent now and then loses its remoting connection on exit.
+MONO_IOMAP=all mono "$runner" Tests.dll UtilsTests.dll --inprocess --noheader "$@"
