@@ -21,6 +21,7 @@ namespace ModelComponent
 
         private MemoryDataReference<object> results;
         private Choice[] choices;
+        private Tuple<int, int> key;
 
         protected override IEnumerable<MemoryDataReference> Results
         {
@@ -48,13 +49,13 @@ namespace ModelComponent
         protected override void Start()
         {
             choices = Choices.Select(c => new Choice(c, this)).ToArray();
+            key = Key == null ? null : Locate(Key);
         }
 
         protected override IEnumerable<bool> Process()
         {
             object[] row = results.FirstRow();
             var tours = new List<int>();
-            var key = Key == null ? null : Locate(Key);
             for (int i = 0; i < choices.Length; i++)
             {
                 AlternativeSpecification chosen = choices[i].Choose(this);

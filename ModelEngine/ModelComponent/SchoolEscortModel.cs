@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Data.Ct2012;
 using ModelFramework;
 
 namespace ModelComponent
@@ -14,8 +13,8 @@ namespace ModelComponent
     /// an adult whose own tour leaves home (to school) or comes home (from school) in that slot
     /// (RIDESHARE), or an adult free in that slot on an escort tour of its own (ESCORT + FEMALE +
     /// NONWORKER), which takes the slot in the adult's day. The adults are the "Adults" reference's
-    /// persons (PERSONID, HHID, PTYPE, MALE, WORKER, DAP) of the child's HHID, of an adult person type,
-    /// whose daily pattern (DAP) is not to stay at home. Days are read from SlotsInput and
+    /// persons (PERSONID, HHID, PTYPE, MALE, WORKER, DAP) of the child's HHID who are adults among its
+    /// active members (HouseholdMembers). Days are read from SlotsInput and
     /// written to SlotsOutput. Results OUTESCORT and INESCORT (the adult's PERSONID, 0 for none),
     /// OUTTYPE and INTYPE (0 none, 1 ride-share, 2 escort tour).
     /// </summary>
@@ -25,12 +24,9 @@ namespace ModelComponent
         public string SlotsInput { get; set; }
         public string SlotsOutput { get; set; }
 
-        /// <summary>The daily pattern of staying at home.</summary>
-        private const int AtHome = 3;
-
         private readonly MemoryDataReference<object> results = new MemoryDataReference<object>("Escort", new[] { "OUTESCORT", "OUTTYPE", "INESCORT", "INTYPE" });
         private readonly Dictionary<long, PersonTourDaySlots> days = new Dictionary<long, PersonTourDaySlots>();
-        private ILookup<long, IList> adults;
+        private HouseholdMembers members;
         private int adultId, male, worker;
         private Tuple<int, int> household, age, arrive, depart;
 
@@ -48,12 +44,10 @@ namespace ModelComponent
         protected override void Start()
         {
             IDataReference reference = DataReferences["Adults"];
+            members = new HouseholdMembers(reference);
             adultId = reference.GetDataOffset("PERSONID");
             male = reference.GetDataOffset("MALE");
             worker = reference.GetDataOffset("WORKER");
-            int hhid = reference.GetDataOffset("HHID"), type = reference.GetDataOffset("PTYPE"), pattern = reference.GetDataOffset("DAP");
-            adults = reference.Cast<IList>().Where(r => Convert.ToInt32(r[type]) <= (int)PersonType.Retired && Convert.ToInt32(r[pattern]) != AtHome)
-                .ToLookup(r => Convert.ToInt64(r[hhid]));
             household = Locate("HHID");
             age = Locate("AGE");
             arrive = Locate("ARRIVE");
@@ -63,10 +57,10 @@ namespace ModelComponent
 
         protected override IEnumerable<bool> Process()
         {
-            var members = adults[(long)Value(household)].ToList();
+            var adults = members[(long)Value(household)].Where(members.IsAdult).ToList();
             object[] row = results.FirstRow();
-            Choose(members, (int)Value(arrive), true, row, 0);
-            Choose(members, (int)Value(depart), false, row, 2);
+            Choose(adults, (int)Value(arrive), true, row, 0);
+            Choose(adults, (int)Value(depart), false, row, 2);
             yield return false;
         }
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using ModelFramework;
 
 namespace ModelComponent
@@ -15,8 +14,6 @@ namespace ModelComponent
     /// </summary>
     public class StopTimeOfDay : DataAssemblyComponent
     {
-        private static readonly int[] PeriodStarts = { 0, 6, 12, 25, 32 };
-
         public string TourColumn { get; set; } = "TOURID";
         public string[] WindowColumns { get; set; } = { "FIRSTSLOT", "LASTSLOT" };
         public double[] PeriodConstants { get; set; } = new double[5];
@@ -50,7 +47,7 @@ namespace ModelComponent
             for (int slot = 0; slot < 48; slot++)
             {
                 weights[slot] = slot < from || slot > to ? 0
-                    : Math.Exp(PeriodConstants[PeriodStarts.Count(s => s <= slot) - 1] + position * (slot - from) / Math.Max(1, to - from));
+                    : Math.Exp(PeriodConstants[TourTimeOfDay.Period(slot)] + position * (slot - from) / Math.Max(1, to - from));
             }
             int chosen = MonteCarlo.DrawIndex(weights, weights.Length);
             if (chosen >= 0)
