@@ -21,7 +21,6 @@ STEPS=(
     'SchoolLocationConstrChoice.py'
     'WorkplaceLocationChoiceModelPreProcessor.py'
     'UsualWorkplaceLocationChoiceModel.py UsualWorkplaceLocationTourModeChoiceLogsumModel.py'
-    'TemporaryPrePassDataAssembly.py'
     'PassModels.py'
     'DailyActivityPatternModelPreProcessor.py'
     'DailyActivityPatternModel.py'

@@ -8,8 +8,7 @@ COLUMNS = passes.COLUMNS[:-1] + ["TRNPASS", "PARKPASS"]
 config = {
     "type": "DataAssemblyComponent",
     "key": "PERSONID",
-    "dataReferences": [
-        dbf("Persons", "../data/PrePassPersons.dbf", passes.COLUMNS),
+    "dataReferences": passes.prepass.PERSONS + [
         dbf("Passes", "../data/PersonPasses.dbf", ["PERSONID", "TRNPASS", "PARKPASS"]),
         output("DAPPersons", "../data/DAPPersons.dbf", COLUMNS),
     ],

@@ -1,6 +1,7 @@
 # Pass ownership: a transit pass (TRNPASS) for each person and a parking pass (PARKPASS) for each
-# person with a usual workplace, by binary logit; data/PersonPasses.dbf.
-from datarefs import ref, dbf, output
+# person with a usual workplace, by binary logit, over the persons that the pre-pass assembly joins;
+# data/PersonPasses.dbf.
+from datarefs import output
 import TemporaryPrePassDataAssembly as prepass
 
 COLUMNS = prepass.COLUMNS + ["WORKZONE", "SCHOOLZONE", "WORKPARK"]
@@ -16,8 +17,7 @@ config = {
             {"value": 0},
             {"value": 1, "constant": -2.5, "coefficients": {"WORKPARK": 0.005, "AUTOS": 0.4, "TRNPASS": -1.0}}]},
     ],
-    "dataReferences": [
-        dbf("Persons", "../data/PrePassPersons.dbf", COLUMNS),
+    "dataReferences": prepass.PERSONS + [
         output("Passes", "../data/PersonPasses.dbf", ["PERSONID", "HHID", "TRNPASS", "PARKPASS"]),
     ],
 }

@@ -5,15 +5,19 @@ import postaa
 
 COLUMNS = postaa.PERSON + postaa.PERSONTERMS + ["HHSIZE", "HHINC5S", "HHINCDUMMY", "NUMWORKERS", "AUTOS"]
 
+# The joined person references, which the pass models and the daily pattern pre-processor list too.
+PERSONS = [
+    dbf("Persons", "../data/PersonsWithAutos.dbf", COLUMNS),
+    dbf("Workplaces", "../data/OutputPersonsWorkplaceLocationTest.Dbf", ["PERSONID", "WORKZONE"], optional=True),
+    dbf("Schools", "../data/SchoolLocationAssignment.Dbf", ["PERSONID", "SCHOOLZONE"], optional=True),
+    dbf("Zones", "../data/zones.dbf", ["ZONE", "PARKCOST"], key="ZONE", on="WORKZONE", optional=True),
+    ref("computed", "Terms", expressions=[("WORKPARK", "PARKCOST")]),
+]
+
 config = {
     "type": "DataAssemblyComponent",
     "key": "PERSONID",
-    "dataReferences": [
-        dbf("Persons", "../data/PersonsWithAutos.dbf", COLUMNS),
-        dbf("Workplaces", "../data/OutputPersonsWorkplaceLocationTest.Dbf", ["PERSONID", "WORKZONE"], optional=True),
-        dbf("Schools", "../data/SchoolLocationAssignment.Dbf", ["PERSONID", "SCHOOLZONE"], optional=True),
-        dbf("Zones", "../data/zones.dbf", ["ZONE", "PARKCOST"], key="ZONE", on="WORKZONE", optional=True),
-        ref("computed", "Terms", expressions=[("WORKPARK", "PARKCOST")]),
+    "dataReferences": PERSONS + [
         output("PrePass", "../data/PrePassPersons.dbf", COLUMNS + ["WORKZONE", "SCHOOLZONE", "WORKPARK"]),
     ],
 }
