@@ -1,5 +1,6 @@
 # Fully joint tours: each household's joint tour (JOINT: none or its purpose), the party's
-# composition (COMPOS: 1 adults, 2 children, 3 mixed) and who takes part (PARTY, PART1-PART6);
+# composition (COMPOS: 1 adults, 2 children, 3 mixed) and who takes part (PARTY, PART1-PART6); none
+# where no two active members share free time, and no composition whose members share none;
 # data/JointTours.dbf, one row a joint tour (TOURID = HHID x 100 + 20 + TOURNUM), no destination or
 # times yet.
 from datarefs import ref, dbf, output
@@ -31,8 +32,8 @@ config = {
         dbf("Households", "../data/JointTourHouseholds.dbf", pre.COLUMNS),
         dbf("Persons", "../data/PersonPatterns.dbf", ["PERSONID", "HHID", "PTYPE", "DAP", "WORKER"], join=False),
         ref("computed", "Terms", expressions=[
-            ("NOPAIR", "ADULTS + CHILDREN < 2"), ("NOADULTS", "ADULTS < 2"), ("NOCHILDREN", "CHILDREN < 2"),
-            ("NOMIXED", "ADULTS < 1 or CHILDREN < 1"), ("DEST", "0"), ("ARRIVE", "-1"), ("DEPART", "-1"), ("START", "0"), ("END", "0")]),
+            ("NOPAIR", "ADULTS + CHILDREN < 2 or HHOVLP == 0"), ("NOADULTS", "ADULTS < 2 or ADULTOVLP == 0"),
+            ("NOCHILDREN", "CHILDREN < 2 or CHILDOVLP == 0"), ("NOMIXED", "ADULTS < 1 or CHILDREN < 1 or MIXOVLP == 0"), ("DEST", "0"), ("ARRIVE", "-1"), ("DEPART", "-1"), ("START", "0"), ("END", "0")]),
         output("JointChoices", "../data/JointTourChoices.dbf", ["HHID", "JOINT", "COMPOS"]),
         output("JointTours", "../data/JointTours.dbf", TOURCOLUMNS, expanded=True),
     ],

@@ -31,14 +31,14 @@ namespace ModelComponent
         public string AnchorColumn { get; set; }
         /// <summary>The row's column holding the zone the traveller goes on to (a stop's tour destination), for DETOUR.</summary>
         public string DetourColumn { get; set; }
-        /// <summary>The tour's start and end hours for the logsum when the row has none.</summary>
+        /// <summary>The tour's start and end hours for the logsum when the row has no time yet (no ARRIVE, or ARRIVE -1).</summary>
         public double[] TourTimes { get; set; } = { 8, 17 };
         public string StatsFile { get; set; }
         /// <summary>The result column.</summary>
         public string DestinationColumn { get; set; } = "DEST";
 
         private MemoryDataReference<object> results;
-        private Tuple<int, int> when, origin, anchor, kept, start, detour;
+        private Tuple<int, int> when, origin, anchor, kept, arrival, detour;
         private Tuple<int, int>[] fills;
         private int[] zones;
         private double[] lnSize, weights, distance;
@@ -62,7 +62,7 @@ namespace ModelComponent
             anchor = AnchorColumn == null ? null : Locate(AnchorColumn);
             detour = DetourColumn == null ? null : Locate(DetourColumn);
             kept = LocateInput(DestinationColumn);
-            start = Locate("START", false);
+            arrival = Locate("ARRIVE", false);
             var names = SizeCoefficients.Keys.ToArray();
             IDataReference zoneData = DataReferences["Zones"];
             int zoneColumn = zoneData.GetDataOffset("ZONE");
@@ -152,7 +152,7 @@ namespace ModelComponent
                     TourModeChoiceLogsum.SetChooser(c, Value(fills[c]));
                 }
             }
-            if (start == null)
+            if (arrival == null || Value(arrival) < 0)
             {
                 TourModeChoiceLogsum.Tours.FirstRow()[1] = TourTimes[0];
                 TourModeChoiceLogsum.Tours.FirstRow()[2] = TourTimes[1];

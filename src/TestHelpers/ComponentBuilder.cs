@@ -1,10 +1,12 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Data;
 using ModelEngine;
 using ModelFramework;
+using Newtonsoft.Json.Linq;
 using Utils;
 
 namespace Tests
@@ -24,6 +26,37 @@ namespace Tests
 
         public T Build<T>(string json, int seed = 1) where T : global::ModelComponent.ModelComponent, new()
         {
+            return Configure<T>(json.Replace('\'', '"'), seed);
+        }
+
+        /// <summary>
+        /// Builds the component that a script of script/ configures, with the settings of the given
+        /// JSON (single quotes for double) in place of the script's and its data references merged
+        /// into the script's of the same name; every output becomes a memory table.
+        /// </summary>
+        public T BuildFromScript<T>(string script, string json, int seed = 1) where T : global::ModelComponent.ModelComponent, new()
+        {
+            string folder = Path.GetFullPath(Path.Combine("..", "script"));
+            ModelEngineMain.CreateJsonFileFromConfiguration(Path.Combine(folder, script), folder);
+            var configuration = JObject.Parse(File.ReadAllText(Path.Combine(folder, Path.GetFileNameWithoutExtension(script) + ".json")));
+            var changes = JObject.Parse(json.Replace('\'', '"'));
+            var merge = new JsonMergeSettings { MergeArrayHandling = MergeArrayHandling.Replace, MergeNullValueHandling = MergeNullValueHandling.Merge };
+            var references = (JArray)configuration[global::ModelComponent.ModelComponent.DataReferencesKey];
+            foreach (JObject change in changes[global::ModelComponent.ModelComponent.DataReferencesKey] ?? new JArray())
+            {
+                references.Cast<JObject>().First(r => (string)r["name"] == (string)change["name"]).Merge(change, merge);
+            }
+            changes.Remove(global::ModelComponent.ModelComponent.DataReferencesKey);
+            configuration.Merge(changes, merge);
+            foreach (JObject output in references.Cast<JObject>().Where(r => (bool)r["isOutput"]))
+            {
+                output["type"] = "memory";
+            }
+            return Configure<T>(configuration.ToString(), seed);
+        }
+
+        private T Configure<T>(string json, int seed) where T : global::ModelComponent.ModelComponent, new()
+        {
             var component = new T
             {
                 DBPersist = this,
@@ -31,7 +64,7 @@ namespace Tests
                 Python = new PythonManager(null, null),
                 Utilities = new Utils.Utils()
             };
-            component.Configure(new JsonSerializer().Deserialize<Dictionary<string, object>>(json.Replace('\'', '"')));
+            component.Configure(new JsonSerializer().Deserialize<Dictionary<string, object>>(json));
             return component;
         }
 
