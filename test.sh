@@ -6,11 +6,9 @@ cd "$(dirname "$0")"
 
 dotnet build src/Tests.csproj -nologo -v q
 dotnet build src/Utils/UtilsTests.csproj -nologo -v q
-if [ -f src/TestData/TestData.csproj ]; then
-    dotnet build src/TestData/TestData.csproj -nologo -v q
-    mkdir -p data
-    (cd bin && MONO_IOMAP=all mono TestData.exe ../data)
-fi
+dotnet build src/TestData/TestData.csproj -nologo -v q
+mkdir -p data
+(cd bin && MONO_IOMAP=all mono TestData.exe ../data)
 
 # The model steps, in run order (SimpleIntegration.FullModelRun's), through the program's start: each line is a
 # script and, for a component that uses a mode choice logsum, the logsum script. A step whose

@@ -8,7 +8,6 @@ using Extensions;
 using ModelEngine;
 using ModelFramework;
 using Newtonsoft.Json.Linq;
-using Utils;
 
 namespace ModelComponent
 {
@@ -24,9 +23,7 @@ namespace ModelComponent
         public Dictionary<string, IDataReference> DataReferences { get; } = new Dictionary<string, IDataReference>();
 
         public IDBPersist DBPersist { get; set; }
-        public IJsonPersist JsonPersist { get; set; }
         public IMonteCarlo MonteCarlo { get; set; }
-        public Utils.Utils Utilities { get; set; }
         public PythonManager Python { get; set; }
 
         /// <summary>The folder that file names in the configuration are relative to.</summary>
@@ -35,7 +32,7 @@ namespace ModelComponent
         public abstract int Run();
 
         /// <summary>
-        /// Sets the property or field that each parameter names (ignoring case) and builds the data
+        /// Sets the property that each parameter names (ignoring case) and builds the data
         /// references; "type" names the class and is skipped.
         /// </summary>
         public virtual void Configure(Dictionary<string, object> parameters)
@@ -44,14 +41,9 @@ namespace ModelComponent
             foreach (var parameter in parameters.Where(p => p.Key != "type" && p.Key != DataReferencesKey))
             {
                 PropertyInfo property = GetType().GetProperty(parameter.Key, flags);
-                FieldInfo field = GetType().GetField(parameter.Key, flags);
                 if (property != null && property.CanWrite)
                 {
                     property.SetValue(this, parameter.Value.To(property.PropertyType));
-                }
-                else if (field != null)
-                {
-                    field.SetValue(this, parameter.Value.To(field.FieldType));
                 }
                 else
                 {

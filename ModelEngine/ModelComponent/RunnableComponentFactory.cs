@@ -18,7 +18,6 @@ namespace ModelComponent
         private readonly IDBPersist db;
         private readonly IJsonPersist json;
         private readonly IMonteCarlo monteCarlo;
-        private readonly Utils.Utils utils;
         private readonly PythonManager python;
 
         public RunnableComponentFactory(IDBPersist db, IJsonPersist json, IMonteCarlo monteCarlo, Utils.Utils utils, PythonManager python)
@@ -26,7 +25,6 @@ namespace ModelComponent
             this.db = db;
             this.json = json;
             this.monteCarlo = monteCarlo;
-            this.utils = utils;
             this.python = python;
         }
 
@@ -45,9 +43,7 @@ namespace ModelComponent
             }
             var component = (ModelComponent)Activator.CreateInstance(type);
             component.DBPersist = db;
-            component.JsonPersist = json;
             component.MonteCarlo = monteCarlo;
-            component.Utilities = utils;
             component.Python = python;
             component.BasePath = basePath;
             component.Configure(parameters);

@@ -192,19 +192,16 @@ namespace ModelComponent
 
     /// <summary>
     /// School location: each child of the "Children" reference takes a seat in the chosen zone, and a
-    /// zone whose enrolment (CapacityColumn, the first size column by default) is filled is no longer
-    /// available.
+    /// zone whose enrolment (the first size column) is filled is no longer available.
     /// </summary>
     public class SchoolLocationConstrChoice : TourDestinationChoice
     {
-        public string CapacityColumn { get; set; }
         private double[] seats;
 
         protected override void Start()
         {
             base.Start();
-            int column = CapacityColumn == null ? 0 : SizeCoefficients.Keys.ToList().IndexOf(CapacityColumn);
-            seats = Enumerable.Range(0, NumberOfZones).Select(z => LandUse[z, column]).ToArray();
+            seats = Enumerable.Range(0, NumberOfZones).Select(z => LandUse[z, 0]).ToArray();
         }
 
         protected override bool Available(int zone)

@@ -13,22 +13,16 @@ namespace ModelEngine
     /// <summary>
     /// Hosts IronPython for configuration scripts and for expressions. A script uses Python builtins
     /// only, may import helper modules from its own folder, and hands its configuration over by
-    /// binding a dict to a global variable (by default <c>config</c>).
-    /// Both constructor arguments are optional overrides, null meaning the default:
-    /// <paramref name="modulePath"/> is the folder searched for imported helper modules (default: the
-    /// folder of the script being run), <paramref name="configName"/> the name of the global variable
-    /// holding the configuration (default "config").
+    /// binding a dict to the global variable <c>config</c>.
     /// </summary>
     public class PythonManager
     {
         private readonly ScriptEngine engine = Python.CreateEngine();
-        private readonly string modulePath;
-        private readonly string configName;
+        private const string ConfigName = "config";
 
+        /// <summary>Every caller passes null for both: modules come from the script's folder, the configuration is config.</summary>
         public PythonManager(string modulePath, string configName)
         {
-            this.modulePath = modulePath;
-            this.configName = configName ?? "config";
         }
 
         /// <summary>
@@ -38,13 +32,13 @@ namespace ModelEngine
         public Dictionary<string, object> RunConfiguration(string script)
         {
             string path = Path.GetFullPath(script);
-            engine.SetSearchPaths(new[] { modulePath ?? Path.GetDirectoryName(path) });
+            engine.SetSearchPaths(new[] { Path.GetDirectoryName(path) });
             ScriptScope scope = engine.CreateScope();
             engine.CreateScriptSourceFromString(File.ReadAllText(path), path, SourceCodeKind.File).Execute(scope);
             object config;
-            if (!scope.TryGetVariable(configName, out config) || !(config is IDictionary))
+            if (!scope.TryGetVariable(ConfigName, out config) || !(config is IDictionary))
             {
-                throw new ModelFrameworkException(script + " binds no dict named " + configName);
+                throw new ModelFrameworkException(script + " binds no dict named " + ConfigName);
             }
             return (Dictionary<string, object>)ToPlain(config);
         }

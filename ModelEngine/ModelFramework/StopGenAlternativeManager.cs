@@ -8,8 +8,7 @@ namespace ModelFramework
     /// taking more stops first. With purposes {0, 1} and at most 2 stops: none; one 0; one 1;
     /// two 0; one 0 and one 1; two 1. Alternative k takes intrinsicValues[k], constants[k],
     /// durableCoeffs[k] and mutableCoeffs[k]; all share the durable and mutable value vectors.
-    /// Eligibility rule: alternative k is eligible unless k is listed in ineligibleAlternatives
-    /// (the test's purposeIds: [1] makes alternative 1 ineligible, [2] alternative 2 but not 1).
+    /// Eligibility rule: alternative k is eligible unless k is listed in ineligibleAlternatives.
     /// </summary>
     public class StopGenAlternativeManager
     {

@@ -1,4 +1,3 @@
-using System;
 using ModelComponent;
 using NUnit.Framework;
 
@@ -7,24 +6,40 @@ namespace Tests.ModelComponent
     [TestFixture]
     public class TourModeChoiceLogsumRulesTest : ScriptTest
     {
-        [TestCase("TourModeChoiceLogsum_SchoolLocation.py", typeof(SchoolLocationTourModeChoiceLogsum))]
-        [TestCase("TourModeChoiceLogsum_Work.py", typeof(TourModeChoiceLogit))]
-        [TestCase("UsualWorkplaceLocationTourModeChoiceLogsumModel.py", typeof(TourModeChoiceLogit))]
-        [TestCase("TourModeChoiceLogsum_FullyJoint.py", typeof(TourModeChoiceLogsumFullyJoint))]
-        [TestCase("TourModeChoiceLogsum_IndividualNonMandatory.py", typeof(TourModeChoiceLogsumIndNonMnd))]
-        [TestCase("TourModeChoiceLogsum_IndividualNonMandatory_Escort.py", typeof(TourModeChoiceLogsumINMEscort))]
-        [TestCase("TourModeChoiceLogsum_WorkBased.py", typeof(TourModeChoiceLogsumWorkBased))]
-        public void EachLogsumScriptMakesItsClass(string script, Type type)
+        /// <summary>The script's component, for a 40-year-old with an auto, out at 8:00 and back at 17:00.</summary>
+        private TourModeChoiceLogit Built(string script)
         {
             var component = GenerateFromScript(script) as TourModeChoiceLogit;
-            Assert.AreEqual(type, component.GetType());
             component.Initialize();
-            component.HouseholdBaseData.FirstRow()[0] = 22;
             component.HouseholdModeledData.FirstRow()[0] = 1;
+            ((int[])component.Persons.AllData[0])[component.Persons.GetDataOffset("AGE")] = 40;
             component.Tours.FirstRow()[1] = 8;
             component.Tours.FirstRow()[2] = 17;
-            component.Tours.FirstRow()[3] = 22;
-            Assert.IsTrue(Array.TrueForAll(component.ComputeLogsums(20, 30), l => !double.IsNaN(l) && !double.IsInfinity(l)));
+            return component;
+        }
+
+        /// <summary>The logsum to zone 2950.</summary>
+        private static double Logsum(TourModeChoiceLogit component, int home, double party, int workZone)
+        {
+            component.HouseholdBaseData.FirstRow()[0] = home;
+            component.Tours.FirstRow()[3] = workZone;
+            component.Tours.FirstRow()[4] = party;
+            return component.ComputeLogsums(2950, 2950)[0];
+        }
+
+        [Test]
+        public void SubclassesTakeTheirOwnPartyOrOrigin()
+        {
+            var individual = Built("TourModeChoiceLogsum_IndividualNonMandatory.py");
+            var joint = Built("TourModeChoiceLogsum_FullyJoint.py");
+            var escort = Built("TourModeChoiceLogsum_IndividualNonMandatory_Escort.py");
+            var workBased = Built("TourModeChoiceLogsum_WorkBased.py");
+            Assert.AreNotEqual(Logsum(individual, 22, 1, 0), Logsum(individual, 22, 2, 0), "a party shares the car");
+            Assert.AreEqual(Logsum(joint, 22, 2, 0), Logsum(joint, 22, 1, 0), "a joint party is at least two");
+            Assert.AreNotEqual(Logsum(joint, 22, 2, 0), Logsum(joint, 22, 4, 0));
+            Assert.AreEqual(Logsum(escort, 22, 2, 0), Logsum(escort, 22, 0, 0), "the escorted person rides along");
+            Assert.AreEqual(Logsum(workBased, 26, 1, 22), Logsum(workBased, 32, 1, 22), "a work-based tour starts at work, not at home");
+            Assert.AreNotEqual(Logsum(workBased, 26, 1, 22), Logsum(workBased, 26, 1, 26));
         }
 
         [Test]

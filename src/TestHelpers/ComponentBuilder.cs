@@ -61,8 +61,7 @@ namespace Tests
             {
                 DBPersist = this,
                 MonteCarlo = new MonteCarlo(new MonteCarloRandomGenerator(seed)),
-                Python = new PythonManager(null, null),
-                Utilities = new Utils.Utils()
+                Python = new PythonManager(null, null)
             };
             component.Configure(new JsonSerializer().Deserialize<Dictionary<string, object>>(json));
             return component;

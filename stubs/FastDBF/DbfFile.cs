@@ -31,7 +31,7 @@ namespace SocialExplorer.IO.FastDBF
             {
                 path = path.Replace('\\', '/');
             }
-            if (mode == FileMode.Open || mode == FileMode.OpenOrCreate && File.Exists(path))
+            if (mode == FileMode.Open)
             {
                 stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read);
                 Header = DbfHeader.Read(stream, encoding);
