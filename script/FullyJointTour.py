@@ -33,7 +33,8 @@ config = {
         dbf("Persons", "../data/PersonPatterns.dbf", ["PERSONID", "HHID", "PTYPE", "DAP", "WORKER"], join=False),
         ref("computed", "Terms", expressions=[
             ("NOPAIR", "ADULTS + CHILDREN < 2 or HHOVLP == 0"), ("NOADULTS", "ADULTS < 2 or ADULTOVLP == 0"),
-            ("NOCHILDREN", "CHILDREN < 2 or CHILDOVLP == 0"), ("NOMIXED", "ADULTS < 1 or CHILDREN < 1 or MIXOVLP == 0"), ("DEST", "0"), ("ARRIVE", "-1"), ("DEPART", "-1"), ("START", "0"), ("END", "0")]),
+            ("NOCHILDREN", "CHILDREN < 2 or CHILDOVLP == 0"), ("NOMIXED", "ADULTS < 1 or CHILDREN < 1 or MIXOVLP == 0"),
+            ("DEST", "0"), ("ARRIVE", "-1"), ("DEPART", "-1"), ("START", "0"), ("END", "0")]),
         output("JointChoices", "../data/JointTourChoices.dbf", ["HHID", "JOINT", "COMPOS"]),
         output("JointTours", "../data/JointTours.dbf", TOURCOLUMNS, expanded=True),
     ],

@@ -36,9 +36,7 @@ namespace Tests
         /// </summary>
         public T BuildFromScript<T>(string script, string json, int seed = 1) where T : global::ModelComponent.ModelComponent, new()
         {
-            string folder = Path.GetFullPath(Path.Combine("..", "script"));
-            ModelEngineMain.CreateJsonFileFromConfiguration(Path.Combine(folder, script), folder);
-            var configuration = JObject.Parse(File.ReadAllText(Path.Combine(folder, Path.GetFileNameWithoutExtension(script) + ".json")));
+            var configuration = JObject.FromObject(new PythonManager(null, null).RunConfiguration(Path.Combine("..", "script", script)));
             var changes = JObject.Parse(json.Replace('\'', '"'));
             var merge = new JsonMergeSettings { MergeArrayHandling = MergeArrayHandling.Replace, MergeNullValueHandling = MergeNullValueHandling.Merge };
             var references = (JArray)configuration[global::ModelComponent.ModelComponent.DataReferencesKey];
