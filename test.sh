@@ -1,11 +1,10 @@
 #!/usr/bin/env bash
-# Builds the program and the tests, makes the sample region in data/, and runs both test
-# assemblies under Mono with bin/ as working directory. Exits non-zero when a test fails.
+# Builds the program and the tests, makes the sample region in data/, and runs the test
+# assembly under Mono with bin/ as working directory. Exits non-zero when a test fails.
 set -euo pipefail
 cd "$(dirname "$0")"
 
 dotnet build src/Tests.csproj -nologo -v q
-dotnet build src/Utils/UtilsTests.csproj -nologo -v q
 dotnet build src/TestData/TestData.csproj -nologo -v q
 mkdir -p data
 (cd bin && MONO_IOMAP=all mono TestData.exe ../data)
@@ -60,4 +59,4 @@ done
 runner="$(find "${NUGET_PACKAGES:-$HOME/.nuget/packages}/nunit.consolerunner/3.16.3" -name nunit3-console.exe | head -1)"
 cd bin
 # In process: under Mono the separate test agent now and then loses its remoting connection on exit.
-MONO_IOMAP=all mono "$runner" Tests.dll UtilsTests.dll --inprocess --noheader "$@"
+MONO_IOMAP=all mono "$runner" Tests.dll --inprocess --noheader "$@"

@@ -34,7 +34,7 @@ namespace Tests
             // repeatable.
             IMonteCarlo monteCarlo = new MonteCarlo(new MonteCarloRandomGenerator((int)DateTime.Now.Ticks));
 
-            factory = new RunnableComponentFactory(db, jsonPersist, monteCarlo, new Utils.Utils(), new PythonManager(null, null));
+            factory = new RunnableComponentFactory(db, jsonPersist, monteCarlo, new global::Utils.Utils(), new PythonManager(null, null));
         }
         
         protected IRunnableComponent TestWithGivenScript(string scriptFile)

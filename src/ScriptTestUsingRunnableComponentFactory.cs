@@ -16,7 +16,7 @@ namespace Tests
         /// The seed is the clock's ticks masked to 32 bits and cast to int, so it may be negative
         /// and differs between runs.
         /// </summary>
-        protected IRunnableComponentFactory factory = new RunnableComponentFactory(new DBMapper(), new JsonSerializer(), new MonteCarlo(new MonteCarloRandomGenerator((int)(DateTime.Now.Ticks & 0xFFFFFFFF))), new Utils.Utils(), new PythonManager(null, null));
+        protected IRunnableComponentFactory factory = new RunnableComponentFactory(new DBMapper(), new JsonSerializer(), new MonteCarlo(new MonteCarloRandomGenerator((int)(DateTime.Now.Ticks & 0xFFFFFFFF))), new global::Utils.Utils(), new PythonManager(null, null));
         /// <summary>
         /// Both folders are resolved against the current directory by Path.GetFullPath.
         /// </summary>

@@ -75,12 +75,12 @@ namespace Tests.ModelComponent
             // slots.
             foreach (TimeSlot slot in expected)
             {
-                Assert.IsNotNull(result.Find(x => x == slot));
+                Assert.IsTrue(result.Contains(slot));
             }
             
             foreach (TimeSlot slot in result)
             {
-                Assert.IsNotNull(expected.Find(x => x == slot));
+                Assert.IsTrue(expected.Contains(slot));
             }
         }
 
@@ -153,6 +153,7 @@ namespace Tests.ModelComponent
             impl.CheckForFullDayCoverageOfMatrixTimePeriods(statusArray, "test");
         }
 
+        [Test]
         public void NoTimeSpans_Succeeds()
         {
             int[] statusArray = null;

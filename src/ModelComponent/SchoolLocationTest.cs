@@ -64,7 +64,7 @@ namespace Tests.ModelComponent
 	        r.MaxRecords = NCHILDREN;
 
             // delete the file if it already exists
-            var filename = Path.Combine(Path.GetFullPath(relativePathToData), "SchoolLocationConstrChoice.Dbf");
+            var filename = Path.Combine(Path.GetFullPath(relativePathToData), "SchoolLocationAssignment.Dbf");
             // File.Delete does nothing if the file is missing, so a first run needs no check.
             File.Delete(filename);
 

@@ -16,12 +16,12 @@ namespace Tests.ModelFramework
         /// A single Utils instance is created once for the whole fixture and used to write new
         /// values into an alternative's vectors.
         /// </summary>
-        private Utils.Utils utils;
+        private global::Utils.Utils utils;
 
         [TestFixtureSetUp]
         public void Setup()
         {
-            utils = new Utils.Utils();
+            utils = new global::Utils.Utils();
         }
 
         [Test]

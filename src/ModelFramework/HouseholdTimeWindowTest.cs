@@ -213,6 +213,7 @@ namespace Tests.ModelFramework
         /// <summary>
         /// A single tour-free adult is free for the whole day, so the result is 48.
         /// </summary>
+        [Test]
         public void
             GetPairwiseMaxFreeTimeOverlapAcrossHousehold_Returns48ForSinglePersonWithNoSchedule()
         {
@@ -230,6 +231,7 @@ namespace Tests.ModelFramework
         /// <summary>
         /// A tour from slot 16 to slot 24 leaves 24 of the 48 slots, and 24 is the expected result.
         /// </summary>
+        [Test]
         public void
             GetPairwiseMaxFreeTimeOverlapAcrossHousehold_ReturnsCorrectMaxFreeBlockForSinglePerson()
         {

@@ -160,9 +160,9 @@ namespace Tests.ModelFramework
             }
 
             // invalid header
-            using (MatrixWriter invalidWriter = new MatrixWriter(matrixWriterPath, NUM_ZONES, WriterCoreNames.Length, WriterCoreNames))
+            using (MatrixWriter invalidWriter = new MatrixWriter(matrixWriterPath, NUM_ZONES, WriterCoreNames.Length + 1, WriterCoreNames))
             {
-                Assert.Throws<global::ModelFramework.ModelFrameworkException>(() => { new MatrixWriterDataReference("name", invalidNames, invalidWriter); });
+                Assert.Throws<global::ModelFramework.ModelFrameworkException>(() => { new MatrixWriterDataReference("name", WriterCoreNames.ToList(), invalidWriter); });
             }
         }
 

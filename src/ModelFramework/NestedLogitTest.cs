@@ -289,7 +289,7 @@ namespace Tests.ModelFramework
 
         private IAlternative[] PrepareAlternativeClasses(ModelComponentBase mcBase, double[] durableValues, double[] mutableValues, RecalculationFlag durablesRecalcFlag)
         {
-            var utils = new Utils.Utils();
+            var utils = new global::Utils.Utils();
             // One Alternative is built per intrinsic value. The constant and coefficient arrays
             // are indexed in step, so they must have the same length.
             var numAlts = utils.ConvertObjectArrayToInt(mcBase.altIntrinsicValues);

@@ -246,6 +246,7 @@ namespace Tests.ModelFramework
             string temppath = Path.GetTempPath();
             string tempfile = Path.GetFileNameWithoutExtension(Path.GetRandomFileName()) + ".dbf";
             string tempdbf = Path.Combine(temppath, tempfile);
+            DbfFile tempfile2 = null;
 
             try
             {
@@ -322,7 +323,7 @@ namespace Tests.ModelFramework
                 tempfile1 = null;
 
                 // testing
-                DbfFile tempfile2 = new DbfFile();
+                tempfile2 = new DbfFile();
                 tempfile2.Open(tempdbf, FileMode.Open);
                 DbfHeader header = tempfile2.Header;
                 DbfRecord record2 = new DbfRecord(header);
@@ -358,6 +359,7 @@ namespace Tests.ModelFramework
             finally // this is run even if the "try" block returns.
             {
                 // Runs whether or not an assertion fails, so no temp .dbf is left behind.
+                tempfile2?.Close();
                 File.Delete(tempdbf);
             }
         }

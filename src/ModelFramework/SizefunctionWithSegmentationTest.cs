@@ -266,7 +266,7 @@ namespace Tests.ModelFramework
             }
 
             /// <summary>
-            /// Same expectations as TestBasicSizeFunction, still run against the cached function,
+            /// Same expectations as TestBasicSizeFunction, run against the non-cached function,
             /// so both paths must agree for identical data.
             /// </summary>
             [Test]
@@ -277,6 +277,7 @@ namespace Tests.ModelFramework
                                            [Values(1, 0, 1, 2)] int locationCoeffValue
              )
             {
+                var function = nonCachedSizeFunction;
                 Assert.IsNotNull(function);
                 Assert.AreEqual(start, function.LocationStart);
                 Assert.AreEqual(end, function.LocationEnd);
