@@ -52,10 +52,10 @@ namespace Tests.ModelComponent
             expectedResultParams = new List<TimeSlot>[4];
             // Slots are half hours counted from 3.0 and wrapping at 48, so 13.5 gives 21, 0.0
             // gives 42 and 2.5 gives 47. Both ends are included, so 0.0 to 3.0 gives seven slots.
-            expectedResultParams[0] = new List<TimeSlot>() { (TimeSlot)42, (TimeSlot)43, (TimeSlot)44, (TimeSlot)45, (TimeSlot)46, (TimeSlot)47, (TimeSlot)0 };
-            expectedResultParams[1] = new List<TimeSlot>() { (TimeSlot)47, (TimeSlot)0, (TimeSlot)1 };
-            expectedResultParams[2] = new List<TimeSlot>() { (TimeSlot)21, (TimeSlot)22 };
-            expectedResultParams[3] = new List<TimeSlot>() { (TimeSlot)41, (TimeSlot)42, (TimeSlot)43, (TimeSlot)44 };
+            expectedResultParams[0] = new List<TimeSlot>() { TimeSlot.Slot42, TimeSlot.Slot43, TimeSlot.Slot44, TimeSlot.Slot45, TimeSlot.Slot46, TimeSlot.Slot47, TimeSlot.Slot0 };
+            expectedResultParams[1] = new List<TimeSlot>() { TimeSlot.Slot47, TimeSlot.Slot0, TimeSlot.Slot1 };
+            expectedResultParams[2] = new List<TimeSlot>() { TimeSlot.Slot21, TimeSlot.Slot22 };
+            expectedResultParams[3] = new List<TimeSlot>() { TimeSlot.Slot41, TimeSlot.Slot42, TimeSlot.Slot43, TimeSlot.Slot44 };
             
         }
 

@@ -239,9 +239,9 @@ namespace Tests.ModelFramework
                 = new HouseholdTimeWindowCalculator();
 
             var schedA1 = new PersonTourDaySlots();
-            // The slots are cast to TimeSlot here, while the other tests pass plain ints to
+            // The slots are TimeSlot values here, while the other tests pass plain ints to
             // AddTour.
-            schedA1.AddTour((TimeSlot)16,(TimeSlot)24);
+            schedA1.AddTour(TimeSlot.Slot16,TimeSlot.Slot24);
             householdTimeWindowCalculator.AddAdultSchedule(schedA1);
 
             var actual = householdTimeWindowCalculator.GetPairwiseMaxFreeTimeOverlapAcrossHousehold();

@@ -10,9 +10,9 @@ namespace Tests.ModelFramework.Extensions {
         /// 47; index i holds the slot for hour i/2, e.g. index 7 (03:30) is slot 1.
         /// </summary>
         TimeSlot[] slotsFromMidnight = new TimeSlot[] {
-            (TimeSlot)42, (TimeSlot)43, (TimeSlot)44, (TimeSlot)45, (TimeSlot)46, (TimeSlot)47, (TimeSlot)0,  (TimeSlot)1,  (TimeSlot)2,  (TimeSlot)3,  (TimeSlot)4,  (TimeSlot)5,  (TimeSlot)6,  (TimeSlot)7,  (TimeSlot)8,  (TimeSlot)9,  (TimeSlot)10, (TimeSlot)11, (TimeSlot)12, (TimeSlot)13, (TimeSlot)14, (TimeSlot)15,
-            (TimeSlot)16, (TimeSlot)17, (TimeSlot)18, (TimeSlot)19, (TimeSlot)20, (TimeSlot)21, (TimeSlot)22, (TimeSlot)23, (TimeSlot)24, (TimeSlot)25, (TimeSlot)26, (TimeSlot)27, (TimeSlot)28, (TimeSlot)29, (TimeSlot)30, (TimeSlot)31, (TimeSlot)32, (TimeSlot)33, (TimeSlot)34, (TimeSlot)35, (TimeSlot)36, (TimeSlot)37,
-            (TimeSlot)38, (TimeSlot)39, (TimeSlot)40, (TimeSlot)41
+            TimeSlot.Slot42, TimeSlot.Slot43, TimeSlot.Slot44, TimeSlot.Slot45, TimeSlot.Slot46, TimeSlot.Slot47, TimeSlot.Slot0,  TimeSlot.Slot1,  TimeSlot.Slot2,  TimeSlot.Slot3,  TimeSlot.Slot4,  TimeSlot.Slot5,  TimeSlot.Slot6,  TimeSlot.Slot7,  TimeSlot.Slot8,  TimeSlot.Slot9,  TimeSlot.Slot10, TimeSlot.Slot11, TimeSlot.Slot12, TimeSlot.Slot13, TimeSlot.Slot14, TimeSlot.Slot15,
+            TimeSlot.Slot16, TimeSlot.Slot17, TimeSlot.Slot18, TimeSlot.Slot19, TimeSlot.Slot20, TimeSlot.Slot21, TimeSlot.Slot22, TimeSlot.Slot23, TimeSlot.Slot24, TimeSlot.Slot25, TimeSlot.Slot26, TimeSlot.Slot27, TimeSlot.Slot28, TimeSlot.Slot29, TimeSlot.Slot30, TimeSlot.Slot31, TimeSlot.Slot32, TimeSlot.Slot33, TimeSlot.Slot34, TimeSlot.Slot35, TimeSlot.Slot36, TimeSlot.Slot37,
+            TimeSlot.Slot38, TimeSlot.Slot39, TimeSlot.Slot40, TimeSlot.Slot41
         };
 
         [Test]
