@@ -68,8 +68,7 @@ namespace Tests
             Console.WriteLine("Creating model component from {0}", jsonFile);
             // The script directory is passed as the base for resolving relative paths inside the
             // component.
-            IRunnableComponent component = factory.CreateRunnableComponent(jsonFile, Path.GetDirectoryName(filename));
-            return component;
+            return factory.CreateRunnableComponent(jsonFile, Path.GetDirectoryName(filename));
         }
         
         protected Dictionary<object, object> GenerateDictionaryFromScript(string scriptFile)
@@ -86,8 +85,7 @@ namespace Tests
             string json = File.ReadAllText(jsonFile);
             // This method returns the raw configuration as a dictionary without building a
             // component, so tests can inspect the generated JSON.
-            Dictionary <object, object> jsonOutput = jsonSerializer.Deserialize<Dictionary<object, object>>(json);
-            return jsonOutput;
+            return jsonSerializer.Deserialize<Dictionary<object, object>>(json);
         }
     }
 }

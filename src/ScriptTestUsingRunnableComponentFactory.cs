@@ -38,9 +38,7 @@ namespace Tests
             System.Console.WriteLine("Creating IRunnableComponent from {0}", path);
 
             // Create the script. The constructor with params overrides the object's properties with the parameter values.
-            IRunnableComponent comp = factory.CreateRunnableComponent(path, Path.GetFullPath(relativePathToComponents));
-
-            return comp;
+            return factory.CreateRunnableComponent(path, Path.GetFullPath(relativePathToComponents));
         }
     }
 }

@@ -9,8 +9,6 @@ using SocialExplorer.IO.FastDBF;
 
 namespace Tests.ModelComponent 
 {	
-	using Ref = global::ModelComponent.ModelComponent; // ambiguity in NUnit as well as ModelComponent namespaces
-	
     [TestFixture, Category("Integration")]
 	public class SchoolLocationTest: ScriptTest {
 
@@ -60,7 +58,7 @@ namespace Tests.ModelComponent
 	        SchoolLocationConstrChoice component = GenerateFromScript(scriptPath) as SchoolLocationConstrChoice;
 	        // The cast gives null if "Children" is not a DbfDataReference, and the next line then
 	        // throws.
-	        DbfDataReference r = (component as Ref).DataReferences["Children"] as DbfDataReference;
+	        DbfDataReference r = component.DataReferences["Children"] as DbfDataReference;
 	        r.MaxRecords = NCHILDREN;
 
             // delete the file if it already exists

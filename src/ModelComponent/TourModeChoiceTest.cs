@@ -33,9 +33,7 @@ namespace Tests.ModelComponent
 	            var numZones = Convert.ToInt32(cannonicalData["numberOfZones"]);
 	            // The script is run twice: once for plain settings such as zone count and once to
 	            // build the component.
-	            var componentAsComponent = GenerateFromScript("TourModeChoiceLogsum_SchoolLocation.py");
-
-	            var component = componentAsComponent as SchoolLocationTourModeChoiceLogsum;
+	            var component = GenerateFromScript("TourModeChoiceLogsum_SchoolLocation.py") as SchoolLocationTourModeChoiceLogsum;
 	            // Initialize must run before the data rows are overwritten below, otherwise those
 	            // values would not be in place when logsums are computed.
 	            component.Initialize();

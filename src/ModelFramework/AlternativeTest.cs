@@ -236,9 +236,7 @@ namespace Tests.ModelFramework
             // Each alternative gets its own new RecalculationFlag, so no test shares recalculation
             // state with another.
             var recalculationFlag = new RecalculationFlag();
-            var alt = new Alternative(1, asc, sharedDurableValueVector, sharedMutableValueVector, durableCoeffVector, mutableCoeffVector, recalculationFlag);
-          
-            return alt;
+            return new Alternative(1, asc, sharedDurableValueVector, sharedMutableValueVector, durableCoeffVector, mutableCoeffVector, recalculationFlag);
         }
     }
 }
