@@ -52,7 +52,7 @@ namespace ModelComponent
             get { return new[] { results = results ?? new MemoryDataReference<object>("Destination", new[] { DestinationColumn }) }; }
         }
 
-        /// <summary>The zone's size term, the land use columns in SizeCoefficients' order.</summary>
+        /// <summary>Each zone's land use (row zone - 1), the columns in SizeCoefficients' order.</summary>
         protected double[,] LandUse;
 
         protected override void Start()
